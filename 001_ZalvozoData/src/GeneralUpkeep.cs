@@ -1,0 +1,120 @@
+using System;
+using System.Xml;
+
+namespace Zalvozo.Data
+{
+	/// <summary>
+	/// 一般管理費
+	/// </summary>
+	public class GeneralUpkeep : ZalvozoNode
+	{
+		public double 積上分;
+		public double org積上分;
+		public GeneralUpkeep( ZalvozoData ed )
+			: base( ZalvozoCalssType.Assortment )
+		{
+			Assortment asm = new Assortment( ed, "一般管理費計" );
+			this.AppendChild( asm );
+			// The cost item is shown under the total but carries a note that it is not counted
+			// directly in the amount.
+			ZalvozoNode en = asm.AppendChild( new Others( "工事原価" ) );
+			en.規格 = "この項目は金額に直接含まれません。";
+		}
+		public ZalvozoNode 工事原価
+		{
+			get
+			{
+				// Assumes the first child is the "一般管理費計" Assortment with the "工事原価" item as its
+				// first child, as the first constructor builds it; a tree loaded from XML must
+				// keep that order or this index fails.
+				return this.Child[ 0 ].Child[ 0 ];
+			}
+		}
+
+		public GeneralUpkeep( XmlNode xmlNode, string version )
+			: base( ZalvozoCalssType.Assortment )
+		{
+			// 積上分 and its org copy are read before the children so the totals are set whatever
+			// child nodes follow.
+			this.積上分 = Sogo.Tools.Xml.GetValueDouble( xmlNode, "積上分" );
+			this.org積上分 = Sogo.Tools.Xml.GetValueDouble( xmlNode, "org積上分" );
+			foreach ( XmlNode node in xmlNode.ChildNodes )
+			{
+				if ( node.Name == "分類" )
+				{
+					this.AppendChild( new Assortment( node, version ) );
+				}
+				else if ( node.Name == "明細" )
+				{
+					// Only the first attribute is read to pick the price class; a 明細 element with
+					// any other first attribute value is skipped without error.
+					if ( node.Attributes[ 0 ].Value == "基本単価" )
+					{
+						this.AppendChild( new PriceBase( node, version ) );
+					}
+					else if ( node.Attributes[ 0 ].Value == "施工単価" )
+					{
+						this.AppendChild( new PriceExecution( node, version ) );
+					}
+					else if ( node.Attributes[ 0 ].Value == "重機" )
+					{
+						this.AppendChild( new PriceHeavy( node, version ) );
+					}
+				}
+			}
+		}
+		public override XmlNode CreateXMLNode( ZalvozoData ed )
+		{
+			XmlElement xmlNode = ed.CreateElement( "一般管理費" );
+			xmlNode.AppendChild( ed.CreateElement( "積上分", Convert.ToString( this.積上分 ) ) );
+			xmlNode.AppendChild( ed.CreateElement( "org積上分", Convert.ToString( this.org積上分 ) ) );
+			foreach ( ZalvozoNode school in this.Child )
+			{
+				xmlNode.AppendChild( school.CreateXMLNode( ed ) );
+			}
+			return xmlNode;
+		}
+
+		public void CreateOrg()
+		{
+			base.CreateOrg();
+			// Snapshots the current 積上分 alongside the base snapshot so later edits can be compared
+			// against it.
+			this.org積上分 = this.積上分;
+		}
+
+		public override ZalvozoNode Clone()
+		{
+			throw new Exception( "The method or operation is not implemented." );
+		}
+
+		/// <summary>
+		/// 工種比率(工種是/工種計)ﾌﾚｰﾑ利用用
+		/// </summary>
+		public double 工種比率
+		{
+			get
+			{
+				double c1 = 0;
+				double c2 = 0;
+				foreach ( ZalvozoNode en in this.Child[ 0 ].Child )
+				{
+					if ( en.ClassType == ZalvozoCalssType.Assortment )
+					{
+						// Only Assortment children count; price items directly under the total are
+						// ignored in both sums.
+						c1 += en.PriceData[ (int)e価格.施工 ].単価;
+						c2 += en.PriceData[ (int)e価格.労務 ].単価;
+					}
+				}
+				// With no labour total the ratio is reported as 0 instead of dividing by zero.
+				if ( c2 == 0 )
+				{
+					return 0;
+				}
+				return ( c1 / c2 );
+			}
+		}
+
+	}
+}
