@@ -139,7 +139,7 @@ namespace Zalvozo.Data
 		/// <param name="ratioAssortment">率計算の対象(分類、共通仮設、現場管理、一般管理)</param>
 		/// <param name="constRatio">定数掛け率(合算時のみ)</param>
 		/// <param name="処分費">処分費</param>
-		private static void CalcRatio(EsconNode Node, EsconData ed, Cover 鏡, double appendPrice, double AppendRate, double reviseRate, CalcRes.eReviseType reviseType, List<Trial.RateItem> 補正, AssortmentType ratioAssortment, double constRatio, double 処分費,double 合意比率)
+		private static void CalcRatio(EsconNode Node, ZalvozoData ed, Cover 鏡, double appendPrice, double AppendRate, double reviseRate, CalcRes.eReviseType reviseType, List<Trial.RateItem> 補正, AssortmentType ratioAssortment, double constRatio, double 処分費,double 合意比率)
 		{
 			// Applies every Ratio child of Node, such as common temporary, site management and
 			// general administration rate lines. It rounds each amount and adds it into Node.合計.
@@ -436,7 +436,7 @@ namespace Zalvozo.Data
 		/// Agreed-design version of the rate calculation. The table rate is computed first and then
 		/// replaced according to the agreement method.
 		/// </summary>
-		private static void CalcRatio合意(EsconNode xn, EsconData ed, Cover 鏡, double AppendRate, double reviseRate, double UserRatio, double P1, double P2, double 合意比率)
+		private static void CalcRatio合意(EsconNode xn, ZalvozoData ed, Cover 鏡, double AppendRate, double reviseRate, double UserRatio, double P1, double P2, double 合意比率)
 		{
 			((Ratio)xn).対象金額 = P1;
 			// A displayed contract guarantee line is left untouched here. Calc契約保証 sets it.
@@ -710,7 +710,7 @@ namespace Zalvozo.Data
 		/// </summary>
 		/// <param name="ed"></param>
 		/// <param name="adjustmentNode"></param>
-		public static void Adjustment(EsconData ed, EsconNode adjustmentNode)
+		public static void Adjustment(ZalvozoData ed, EsconNode adjustmentNode)
 		{
 			if (adjustmentNode.ClassType != EsconCalssType.PriceBase && adjustmentNode.ClassType != EsconCalssType.PriceExecution)
 			{
@@ -728,7 +728,7 @@ namespace Zalvozo.Data
 			Adjustment(adjustmentNode, ed.工場製作);
 		}
 
-		public static void AdjustmentR(EsconData ed, EsconNode adjustmentNode)
+		public static void AdjustmentR(ZalvozoData ed, EsconNode adjustmentNode)
 		{
 			if (adjustmentNode.ClassType != EsconCalssType.PriceBase && adjustmentNode.ClassType != EsconCalssType.PriceExecution)
 			{
@@ -751,7 +751,7 @@ namespace Zalvozo.Data
 		/// produces the disposal cost), then site management, factory, general administration, and
 		/// finally price rounding. Each step reads totals stored by the step before it.
 		/// </summary>
-		public static bool doCalc(EsconData ed, ePriceMode priceMode, bool thread)
+		public static bool doCalc(ZalvozoData ed, ePriceMode priceMode, bool thread)
 		{
 			// 合意の場合の比率の算出
 			double 合意比率 = 1;
@@ -929,7 +929,7 @@ namespace Zalvozo.Data
 		/// Private-sector path. It prices direct works only, then stores the amount the price
 		/// rounding removes as an adjustment.
 		/// </summary>
-		private static bool doCalcCivil(EsconData ed)
+		private static bool doCalcCivil(ZalvozoData ed)
 		{
 			CalcFlag = true;
 
@@ -1007,7 +1007,7 @@ namespace Zalvozo.Data
 		/// Partial recalculation for one edited node. It refreshes only the execution-budget
 		/// outside prices.
 		/// </summary>
-		public static bool doCalc(EsconData ed, ePriceMode priceMode, EsconNode clacNode, Trial.Revise Revise, bool thread)
+		public static bool doCalc(ZalvozoData ed, ePriceMode priceMode, EsconNode clacNode, Trial.Revise Revise, bool thread)
 		{
 			CalcFlag = true;
 			PriceMode = priceMode;
@@ -1090,7 +1090,7 @@ namespace Zalvozo.Data
 		/// <param name="roundList2">共通率用単価丸めデータ</param>
 		/// <param name="処分費">処分費</param>
 		/// <param name="処分費合算">項目ごとの処分費</param>
-		private static void PriceCommonTemporary(EsconData ed, PriceRoundDataList roundList1, PriceRoundDataList roundList2, out double 処分費, out List<double> 処分費合算, double 合意比率)
+		private static void PriceCommonTemporary(ZalvozoData ed, PriceRoundDataList roundList1, PriceRoundDataList roundList2, out double 処分費, out List<double> 処分費合算, double 合意比率)
 		{
 			現場管理用共通仮設積上控除分 = 0;
 			一般管理用共通仮設積上控除分 = 0;
@@ -1369,7 +1369,7 @@ namespace Zalvozo.Data
 		/// <param name="roundList2">共通率用丸めデータ</param>
 		/// <param name="処分費">処分費</param>
 		/// <param name="処分費合算">項目ごとの処分費</param>
-		private static void PriceFieldUpkeep(EsconData ed, PriceRoundDataList roundList1, PriceRoundDataList roundList2, double 処分費, List<double> 処分費合算, double 合意比率)
+		private static void PriceFieldUpkeep(ZalvozoData ed, PriceRoundDataList roundList1, PriceRoundDataList roundList2, double 処分費, List<double> 処分費合算, double 合意比率)
 		{
 			一般管理用現場管理積上控除分 = 0;
 
@@ -1601,7 +1601,7 @@ namespace Zalvozo.Data
 		/// <param name="roundList2">共通率用丸めデータ</param>
 		/// <param name="処分費">処分費</param>
 		/// <param name="処分費合算">項目ごとの処分費</param>
-		private static void PriceGeneralUpkeep(EsconData ed, PriceRoundDataList roundList1, PriceRoundDataList roundList2, double 処分費, List<double> 処分費合算, double 合意比率)
+		private static void PriceGeneralUpkeep(ZalvozoData ed, PriceRoundDataList roundList1, PriceRoundDataList roundList2, double 処分費, List<double> 処分費合算, double 合意比率)
 		{
 			ed.直接工事.Child[0].合計 = 0;
 			if (ed.鏡.工場製作 != e工場製作.工場のみ)
@@ -1796,7 +1796,7 @@ namespace Zalvozo.Data
 		/// amount into the group total. Normal designs remove the line and build it again, so it
 		/// never appears twice.
 		/// </summary>
-		private static void Calc契約保証(EsconData ed, int rct, PriceRoundDataList roundList1, PriceRoundDataList roundList2, double 合意比率)
+		private static void Calc契約保証(ZalvozoData ed, int rct, PriceRoundDataList roundList1, PriceRoundDataList roundList2, double 合意比率)
 		{
 			EsconNode nd契約保証 = ed.一般管理.Child[0].FindChild("契約保証");
 			if (ed.鏡.設計区分 == e設計区分.合意)
@@ -1881,7 +1881,7 @@ namespace Zalvozo.Data
 		/// <param name="roundList1"></param>
 		/// <param name="roundList2"></param>
 		/// <param name="合意比率"></param>
-		private static void Calc契約保証2(EsconData ed, EsconNode en, int rct, PriceRoundDataList roundList1, PriceRoundDataList roundList2, double 合意比率)
+		private static void Calc契約保証2(ZalvozoData ed, EsconNode en, int rct, PriceRoundDataList roundList1, PriceRoundDataList roundList2, double 合意比率)
 		{
 			// The guarantee uses the general administration base as its unit price and the
 			// guarantee correction as a percentage.
@@ -1975,7 +1975,7 @@ namespace Zalvozo.Data
 		/// <param name="処分費">処分費合計</param>
 		/// <param name="処分費合算">項目ごとの処分費</param>
 		/// <param name="合意比率">合意比率</param>
-		private static void PriceFactory(EsconData ed, PriceRoundDataList roundList1, PriceRoundDataList roundList2, double 処分費, List<double> 処分費合算, double 合意比率)
+		private static void PriceFactory(ZalvozoData ed, PriceRoundDataList roundList1, PriceRoundDataList roundList2, double 処分費, List<double> 処分費合算, double 合意比率)
 		{
 			ed.工場製作.Child[0].合計 = 0;
 			ed.工場製作.Child[0].単価 = 0;
@@ -2218,7 +2218,7 @@ namespace Zalvozo.Data
 		/// <param name="処分費共通仮設">共通仮設全体の処分費合計</param>
 		/// <param name="直工単価">直接工事の単価</param>
 		/// <returns></returns>
-		private static double Price処分費(EsconData ed, double 処分費直工, double 処分費共通仮設, double 直工単価)
+		private static double Price処分費(ZalvozoData ed, double 処分費直工, double 処分費共通仮設, double 直工単価)
 		{
 			double 合計 = 処分費直工 + 処分費共通仮設;
 
@@ -2301,7 +2301,7 @@ namespace Zalvozo.Data
 		/// 見積調書に表示する工事価格算出
 		/// </summary>
 		/// <param name="ed"></param>
-		private static void 工事価格丸め(EsconData ed)
+		private static void 工事価格丸め(ZalvozoData ed)
 		{
 			//一般管理費を調整を行う
 			if (ed.鏡.設計区分 == e設計区分.合算)
@@ -4610,7 +4610,7 @@ namespace Zalvozo.Data
 		/// </summary>
 		/// <param name="ed"></param>
 		/// <returns>0:未計上 1:計算結果補正 2:見積調書折返し 3:実行予算</returns>
-		private static int GetRatioCalcType(EsconData ed)
+		private static int GetRatioCalcType(ZalvozoData ed)
 		{
 			if (PriceMode == ePriceMode.実行予算)
 			{

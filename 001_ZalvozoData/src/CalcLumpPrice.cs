@@ -13,12 +13,12 @@ namespace Zalvozo.Data
 			Cacl( ed.一般管理, lumpPriceList, lumpPriceListOut );
 		}
 
-		private static void Cacl( ZalvozoNode en, List<LumpPriceData> lumpPriceList, List<LumpPriceData> lumpPriceListOut )
+		private static void Cacl( EsconNode en, List<LumpPriceData> lumpPriceList, List<LumpPriceData> lumpPriceListOut )
 		{
-			foreach ( ZalvozoNode child in en.Child )
+			foreach ( EsconNode child in en.Child )
 			{
 				//基本単価以外は下位を再帰的に処理する
-				if ( child.ClassType != ZalvozoCalssType.PriceBase )
+				if ( child.ClassType != EsconCalssType.PriceBase )
 				{
 					Cacl( child, lumpPriceList, lumpPriceListOut );
 					continue;
@@ -48,14 +48,14 @@ namespace Zalvozo.Data
 		/// <param name="en"></param>
 		/// <param name="lpd"></param>
 		/// <returns></returns>
-		private static bool Check( ZalvozoNode en, LumpPriceData lpd, List<LumpPriceData> lumpPriceListOut )
+		private static bool Check( EsconNode en, LumpPriceData lpd, List<LumpPriceData> lumpPriceListOut )
 		{
 			foreach ( LumpPriceData lpd2 in lumpPriceListOut )
 			{
 				// An exclusion applies only when its 対象 matches, the parent is an execution price,
 				// and that parent's 大分類 matches.
 				if ( ( lpd2.対象 == lpd.対象 )
-					&& ( en.ClassType == ZalvozoCalssType.PriceExecution )
+					&& ( en.ClassType == EsconCalssType.PriceExecution )
 					&& ( ((PriceBase)en).大分類 == lpd2.大分類 ) )
 				{
 					return false;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Escon;
-using Sogo;
 
 namespace Zalvozo.Data
 {

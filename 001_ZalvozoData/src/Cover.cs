@@ -7,7 +7,7 @@ namespace Zalvozo.Data
     /// <summary>
     /// 設計書の各データに関連する情報
     /// </summary>
-    public class Cover : ZalvozoNode
+    public class Cover : EsconNode
     {
         #region 変数定義
 
@@ -151,7 +151,7 @@ namespace Zalvozo.Data
         /// Coverクラスのコンストラクタ
         /// </summary>
         public Cover()
-            : base(ZalvozoCalssType.Non)
+            : base(EsconCalssType.Non)
         {
             // These are the values a new design starts with. A loaded file keeps them wherever its
             // XML has no matching element.
@@ -631,7 +631,7 @@ namespace Zalvozo.Data
             return node;
         }
 
-        public override ZalvozoNode Clone()
+        public override EsconNode Clone()
         {
             throw new Exception("The method or operation is not implemented.");
         }
@@ -711,13 +711,13 @@ namespace Zalvozo.Data
     /// <summary>
     /// 分類部分に関する情報
     /// </summary>
-    public class Assortment : ZalvozoNode
+    public class Assortment : EsconNode
     {
         /// <summary>
         /// Assortmentクラスのコンストラクタ
         /// </summary>
         public Assortment()
-            : base(ZalvozoCalssType.Assortment)
+            : base(EsconCalssType.Assortment)
         {
             // A new category has 式 as its unit and is not marked as added by a change.
             単位 = "式";
@@ -730,7 +730,7 @@ namespace Zalvozo.Data
         /// <param name="ed">Data.ZalvozoDataのインスタンス</param>
         /// <param name="名称">細工名称</param>
         public Assortment(ZalvozoData ed, string 名称)
-            : base(ZalvozoCalssType.Assortment)
+            : base(EsconCalssType.Assortment)
         {
             this.名称 = 名称;
             this.単位 = "式";
@@ -755,7 +755,7 @@ namespace Zalvozo.Data
         /// <param name="xmlNode">System.Xml.XmlNodeのインスタンス</param>
         /// <param name="version">バージョン</param>
         public Assortment(System.Xml.XmlNode xmlNode, string version)
-            : base(xmlNode, version, ZalvozoCalssType.Assortment)
+            : base(xmlNode, version, EsconCalssType.Assortment)
         {
         }
 
@@ -770,7 +770,7 @@ namespace Zalvozo.Data
             SetXMLNode(ed, node);
             // Children are written in list order, each through its own CreateXMLNode, so a nested
             // tree keeps its order in the file.
-            foreach (ZalvozoNode adc in this.Child)
+            foreach (EsconNode adc in this.Child)
             {
                 node.AppendChild(adc.CreateXMLNode(ed));
             }
@@ -778,7 +778,7 @@ namespace Zalvozo.Data
             return node;
         }
 
-        public override ZalvozoNode Clone()
+        public override EsconNode Clone()
         {
             return null;
         }

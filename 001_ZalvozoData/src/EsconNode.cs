@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-using Sogo;
-using DBTool;
-using Esconmoa;
 using Sogo.Tools;
 using Zalvozo.Data;
 
@@ -71,7 +68,7 @@ namespace Zalvozo.Data
 		/// </summary>
 		/// <param name="dom"></param>
 		/// <returns></returns>
-		public abstract XmlNode CreateXMLNode(EsconData dom);
+		public abstract XmlNode CreateXMLNode(ZalvozoData dom);
 
 		/// <summary>
 		/// 複製を作成する
@@ -326,7 +323,7 @@ namespace Zalvozo.Data
 		/// </summary>
 		/// <param name="ed">システム情報</param>
 		/// <param name="xmlNode">ベースのXmlNode</param>
-		protected void SetXMLNode( EsconData ed, XmlNode xmlNode )
+		protected void SetXMLNode( ZalvozoData ed, XmlNode xmlNode )
 		{
 			// 合算番号エレメントを先頭に挿入しておく
 			xmlNode.AppendChild( ed.CreateElement( "合算番号", "" ) );
@@ -1286,7 +1283,7 @@ namespace Zalvozo.Data
 		}
 
 		// クローンに作る
-		public static EsconNode CreateCopyNode(EsconData esconData, EsconNode esconNode, string productVersion)
+		public static EsconNode CreateCopyNode(ZalvozoData esconData, EsconNode esconNode, string productVersion)
 		{
 			XmlNode cXmlNode = esconNode.CreateXMLNode( esconData );
 

@@ -1,7 +1,5 @@
 using System;
-using Sogo;
 using Sogo.Tools;
-using Escon;
 using System.Xml;
 
 namespace Zalvozo.Data
@@ -38,7 +36,7 @@ namespace Zalvozo.Data
         /// コンストラクタです。
         /// </summary>
         /// <param name="ed"></param>
-        public Factory( EsconData ed ) : base( EsconCalssType.Factory )
+        public Factory( ZalvozoData ed ) : base( EsconCalssType.Factory )
         {
             //工場製作を作る
             工場製作 = new Assortment( ed, "工場製作" );
@@ -62,7 +60,7 @@ namespace Zalvozo.Data
         /// Rebuilds the tree from saved XML. A null node yields the same layout as the other
         /// constructor.
         /// </summary>
-        public Factory( EsconData ed, XmlNode xmlNode, string version ) : base( EsconCalssType.Factory )
+        public Factory( ZalvozoData ed, XmlNode xmlNode, string version ) : base( EsconCalssType.Factory )
         {
             // Without this branch the Child[0] cast below would fail, because a null node gives no
             // children.
@@ -145,7 +143,7 @@ namespace Zalvozo.Data
         /// </summary>
         /// <param name="ed">参照EsconData</param>
         /// <returns>作成したXmlNode</returns>
-        public override XmlNode CreateXMLNode( EsconData ed )
+        public override XmlNode CreateXMLNode( ZalvozoData ed )
         {
             XmlElement element = ed.CreateElement( "工場製作" );
 

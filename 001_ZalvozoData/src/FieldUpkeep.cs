@@ -22,7 +22,7 @@ namespace Zalvozo.Data
 		/// A new cost section starts with one "現場管理費計" category, and its first child is "純工事費". The
 		/// 純工事費 and 工種比率 properties rely on that position.
 		/// </summary>
-		public FieldUpkeep(EsconData ed)
+		public FieldUpkeep(ZalvozoData ed)
 			: base(EsconCalssType.Assortment)
 		{
 			//分類
@@ -69,7 +69,7 @@ namespace Zalvozo.Data
 		/// <summary>
 		/// XMLノードを構築
 		/// </summary>
-		public override System.Xml.XmlNode CreateXMLNode(EsconData ed)
+		public override System.Xml.XmlNode CreateXMLNode(ZalvozoData ed)
 		{
 			//ノード作成
 			System.Xml.XmlElement node = ed.CreateElement("現場管理費");

@@ -6,21 +6,21 @@ namespace Zalvozo.Data
 	/// <summary>
 	/// 一般管理費
 	/// </summary>
-	public class GeneralUpkeep : ZalvozoNode
+	public class GeneralUpkeep : EsconNode
 	{
 		public double 積上分;
 		public double org積上分;
 		public GeneralUpkeep( ZalvozoData ed )
-			: base( ZalvozoCalssType.Assortment )
+			: base( EsconCalssType.Assortment )
 		{
 			Assortment asm = new Assortment( ed, "一般管理費計" );
 			this.AppendChild( asm );
 			// The cost item is shown under the total but carries a note that it is not counted
 			// directly in the amount.
-			ZalvozoNode en = asm.AppendChild( new Others( "工事原価" ) );
+			EsconNode en = asm.AppendChild( new Others( "工事原価" ) );
 			en.規格 = "この項目は金額に直接含まれません。";
 		}
-		public ZalvozoNode 工事原価
+		public EsconNode 工事原価
 		{
 			get
 			{
@@ -32,7 +32,7 @@ namespace Zalvozo.Data
 		}
 
 		public GeneralUpkeep( XmlNode xmlNode, string version )
-			: base( ZalvozoCalssType.Assortment )
+			: base( EsconCalssType.Assortment )
 		{
 			// 積上分 and its org copy are read before the children so the totals are set whatever
 			// child nodes follow.
@@ -68,7 +68,7 @@ namespace Zalvozo.Data
 			XmlElement xmlNode = ed.CreateElement( "一般管理費" );
 			xmlNode.AppendChild( ed.CreateElement( "積上分", Convert.ToString( this.積上分 ) ) );
 			xmlNode.AppendChild( ed.CreateElement( "org積上分", Convert.ToString( this.org積上分 ) ) );
-			foreach ( ZalvozoNode school in this.Child )
+			foreach ( EsconNode school in this.Child )
 			{
 				xmlNode.AppendChild( school.CreateXMLNode( ed ) );
 			}
@@ -83,7 +83,7 @@ namespace Zalvozo.Data
 			this.org積上分 = this.積上分;
 		}
 
-		public override ZalvozoNode Clone()
+		public override EsconNode Clone()
 		{
 			throw new Exception( "The method or operation is not implemented." );
 		}
@@ -97,9 +97,9 @@ namespace Zalvozo.Data
 			{
 				double c1 = 0;
 				double c2 = 0;
-				foreach ( ZalvozoNode en in this.Child[ 0 ].Child )
+				foreach ( EsconNode en in this.Child[ 0 ].Child )
 				{
-					if ( en.ClassType == ZalvozoCalssType.Assortment )
+					if ( en.ClassType == EsconCalssType.Assortment )
 					{
 						// Only Assortment children count; price items directly under the total are
 						// ignored in both sums.

@@ -46,7 +46,7 @@ namespace Zalvozo.Data
   /// <summary>
   /// XMLノードを構築
   /// </summary>
-  public System.Xml.XmlNode CreateXMLNode(EsconData ed)
+  public System.Xml.XmlNode CreateXMLNode(ZalvozoData ed)
   {
    //ノード作成
    System.Xml.XmlElement node = ed.CreateElement("MachWizListElement");

@@ -1,7 +1,5 @@
 using System;
-using Sogo;
 using Sogo.Tools;
-using Escon;
 using System.Xml;
 
 namespace Zalvozo.Data
@@ -39,7 +37,7 @@ namespace Zalvozo.Data
             ClassType = EsconCalssType.Others;
         }
         
-        public override XmlNode CreateXMLNode( EsconData ed )
+        public override XmlNode CreateXMLNode( ZalvozoData ed )
         {
             XmlElement element = ed.CreateElement( "その他" );
             // The shared fields are written before the children, matching the layout the base

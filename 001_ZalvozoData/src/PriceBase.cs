@@ -2,8 +2,6 @@ using System;
 using System.Xml;
 using System.Data.OleDb;
 using Sogo.Tools;
-using Sogo.Tools.App;
-using Sogo.Tools.Excel;
 
 namespace Zalvozo.Data
 {
@@ -223,7 +221,7 @@ namespace Zalvozo.Data
 			return flag;
 		}
 
-		public override XmlNode CreateXMLNode (EsconData ed)
+		public override XmlNode CreateXMLNode (ZalvozoData ed)
 		{
 			XmlElement xmlElement = ed.CreateElement ("明細");
 			xmlElement.Attributes.Append (ed.CreateAttribute ("TYPE", "基本単価"));
@@ -232,7 +230,7 @@ namespace Zalvozo.Data
 			return xmlElement;
 		}
 
-		protected void SetBasePriceData (EsconData ed, XmlElement xmlElement)
+		protected void SetBasePriceData (ZalvozoData ed, XmlElement xmlElement)
 		{
 			xmlElement.AppendChild (ed.CreateElement ("大分類", this.大分類));
 			xmlElement.AppendChild (ed.CreateElement ("中分類", this.中分類));

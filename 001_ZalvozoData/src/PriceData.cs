@@ -170,7 +170,7 @@ namespace Zalvozo.Data
 			xmlNode.AppendChild( this.通常.CreateXMLNode( ed, "通常" ) );
 			xmlNode.AppendChild( this.特殊.CreateXMLNode( ed, "特殊" ) );
 			//工場製作のﾌﾟﾛﾊﾟﾃｨ群は工場製作でない場合保存しない
-			if ( ed.鏡.工場製作 != e工場.なし )
+			if ( ed.鏡.工場製作 != e工場製作.無し )
 			{
 				xmlNode.AppendChild( this.塗装.CreateXMLNode( ed, "塗装" ) );
 				xmlNode.AppendChild( this.労務.CreateXMLNode( ed, "労務" ) );

@@ -62,7 +62,7 @@ namespace Zalvozo.Data
 			運搬費 = Xml.GetValueDouble( xmlNode, "運搬費" );
 		}
 
-		public override XmlNode CreateXMLNode( EsconData ed )
+		public override XmlNode CreateXMLNode( ZalvozoData ed )
 		{
 			// Writes the item as a 明細 element tagged TYPE="重機"; base fields go in before the
 			// heavy-machine fields.

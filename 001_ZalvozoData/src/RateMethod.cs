@@ -1,5 +1,4 @@
 using System; 
-using Sogo; 
 using Sogo.Tools;
 using System.Xml;
 
@@ -61,7 +60,7 @@ namespace Zalvozo.Data
         /// </summary>
         /// <param name="ed"></param>
         /// <returns></returns>
-        public XmlNode CreateXMLNode( EsconData ed )
+        public XmlNode CreateXMLNode( ZalvozoData ed )
         {
             XmlElement element = ed.CreateElement( "率分式" );
             // Convert.ToString uses the current culture, so a decimal separator can differ between

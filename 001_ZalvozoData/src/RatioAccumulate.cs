@@ -1,7 +1,5 @@
 using System; 
 using System.Collections.Generic; 
-using Escon; 
-using Sogo; 
 using Sogo.Tools; 
 using System.Xml;
 
@@ -45,7 +43,7 @@ namespace Zalvozo.Data
         /// Values are written with the current culture's ToString, so reading depends on the same
         /// number format.
         /// </summary>
-        public XmlNode CreateXMLNode( EsconData dom )
+        public XmlNode CreateXMLNode( ZalvozoData dom )
         {
             XmlElement element = dom.CreateElement( "率項目" );
             element.AppendChild( dom.CreateElement( "分類", 分類 ) );
@@ -191,7 +189,7 @@ namespace Zalvozo.Data
             return list;
         }
 
-        public override XmlNode CreateXMLNode( EsconData dom )
+        public override XmlNode CreateXMLNode( ZalvozoData dom )
         {
             XmlElement element = dom.CreateElement( "率計上" );
             element.AppendChild( dom.CreateElement( "直接工事費", 直接工事費.ToString() ) );
@@ -236,7 +234,7 @@ namespace Zalvozo.Data
             return element;
         }
 
-        public XmlElement CreateXMLNode( EsconData dom, List<RatioAccumulateItem> list, string name )
+        public XmlElement CreateXMLNode( ZalvozoData dom, List<RatioAccumulateItem> list, string name )
         {
             // The container is written even for an empty list, so the loader always finds it.
             XmlElement element = dom.CreateElement( name, "" );

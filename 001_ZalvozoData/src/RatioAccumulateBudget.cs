@@ -1,8 +1,6 @@
 using System;
 using System.Xml;
 using Sogo.Tools;
-using Sogo.Tools.App;
-using Sogo.Tools.Excel;
 
 namespace Zalvozo.Data
 {
@@ -26,7 +24,7 @@ namespace Zalvozo.Data
 			this.雑費計上 = Xml.GetValueBool (xmlNode, "雑費計上", true);
 		}
 
-		public override XmlNode CreateXMLNode (EsconData dom)
+		public override XmlNode CreateXMLNode (ZalvozoData dom)
 		{
 			XmlElement aNode = dom.CreateElement ("率計上_実行予算");
 

@@ -44,7 +44,7 @@ namespace Zalvozo.Data
        /// </summary>
        /// <param name="dom">参照EsconData</param>
        /// <returns>生成したXmlNode</returns>
-        public XmlNode CreateXMLNode( EsconData dom )
+        public XmlNode CreateXMLNode( ZalvozoData dom )
         {
             // Null fields are passed straight to CreateElement, so what gets written for them
             // depends on that helper.

@@ -7,7 +7,7 @@ namespace Zalvozo.Data
 	/// <summary>
 	/// 制度改正　試し計算シート
 	/// </summary>
-	public class Trial : ZalvozoNode
+	public class Trial : EsconNode
 	{
 		/// <summary>
 		/// One named line of a rate breakdown with its amount.
@@ -89,7 +89,7 @@ namespace Zalvozo.Data
 		}
 		public Revise 制度適用価格;
 
-		public Trial() : base( ZalvozoCalssType.Non )
+		public Trial() : base( EsconCalssType.Non )
 		{
 			タイプ = 0;
 			鏡 = new Cover();
@@ -164,7 +164,7 @@ namespace Zalvozo.Data
 			this.鏡 = new Cover( xmlNode.SelectSingleNode( "設計書鏡" ), version );
 		}
 
-		public override ZalvozoNode Clone()
+		public override EsconNode Clone()
 		{
 			throw new Exception( "The method or operation is not implemented." );
 		}

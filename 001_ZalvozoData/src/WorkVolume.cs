@@ -1,8 +1,6 @@
 using System;
 using System.Xml;
 using Sogo.Tools;
-using Sogo.Tools.App;
-using Sogo.Tools.Excel;
 
 namespace Zalvozo.Data
 {
@@ -63,7 +61,7 @@ namespace Zalvozo.Data
 			this.Result = Xml.GetValueInt (xmlNode, "Result", -1);
 		}
 
-		public XmlNode CreateXMLNode (EsconData ed)
+		public XmlNode CreateXMLNode (ZalvozoData ed)
 		{
 			XmlNode aNode = ed.CreateElement ("日作業量");
 			aNode.AppendChild (ed.CreateElement ("大分類", Convert.ToString (this.大分類)));

@@ -61,7 +61,7 @@ namespace Zalvozo.Data {
         /// <summary>
         /// 追加単価リスト
         /// </summary>
-        public ZalvozoNodeList UserPriceList;
+        public EsconNodeList UserPriceList;
 
         /// <summary>
         /// 試し計算
@@ -240,7 +240,7 @@ namespace Zalvozo.Data {
         /// <param name="sumList">更新する設計書のファイル名のリスト</param>
         public ZalvozoData(string newName, string basefile, List<string> sumList) : this(basefile) {
             ZalvozoData csed;
-            ZalvozoNode append;
+            EsconNode append;
             this.鏡.設計書番号 = newName;
             this.鏡.設計区分 = e設計区分.合算;
             this.FilePath = newName;
@@ -256,7 +256,7 @@ namespace Zalvozo.Data {
             // The base estimate's direct-work children are regrouped under a "設計書1" heading. The
             // original list is then cleared, so that heading is the only top-level child. Every
             // merged source is later appended beside it.
-            foreach (ZalvozoNode o in this.直接工事.Child[0].Child) {
+            foreach (EsconNode o in this.直接工事.Child[0].Child) {
                 append.AppendChild(o);
             }
             直接工事.Child[0].Child.Clear();
@@ -264,7 +264,7 @@ namespace Zalvozo.Data {
 
             //共通仮設
             append = new Assortment(this, "設計書1");
-            foreach (ZalvozoNode o in this.共通仮設.Child[0].Child) {
+            foreach (EsconNode o in this.共通仮設.Child[0].Child) {
                 append.AppendChild(o);
             }
             //共通仮設は、合計対象工事で共通のものでないと意味がないので
@@ -273,7 +273,7 @@ namespace Zalvozo.Data {
                 // The loop walks backwards so that RemoveChild(index) only shifts items already
                 // visited. Only Others and Ratio children survive, because the other items belong
                 // to the base estimate alone and have just been copied into the 設計書1 group.
-                if (this.共通仮設.Child[0].Child[index].ClassType != ZalvozoCalssType.Others && this.共通仮設.Child[0].Child[index].ClassType != ZalvozoCalssType.Ratio) {
+                if (this.共通仮設.Child[0].Child[index].ClassType != EsconCalssType.Others && this.共通仮設.Child[0].Child[index].ClassType != EsconCalssType.Ratio) {
                     this.共通仮設.Child[0].RemoveChild(index);
                 }
             }
@@ -284,13 +284,13 @@ namespace Zalvozo.Data {
 
             //現場管理費
             append = new Assortment(this, "設計書1");
-            foreach (ZalvozoNode o in this.現場管理.Child[0].Child) {
+            foreach (EsconNode o in this.現場管理.Child[0].Child) {
                 append.AppendChild(o);
             }
             //現場管理費は、合計対象工事で共通のものでないと意味がないので
             //”その他の項目（ユーザー作成）”とそれ以外以外の項目は削除する
             for (int index = this.現場管理.Child[0].Child.Count -1; index >= 0 ; index--) {
-                if (this.現場管理.Child[0].Child[index].ClassType != ZalvozoCalssType.Others && this.現場管理.Child[0].Child[index].ClassType != ZalvozoCalssType.Ratio) {
+                if (this.現場管理.Child[0].Child[index].ClassType != EsconCalssType.Others && this.現場管理.Child[0].Child[index].ClassType != EsconCalssType.Ratio) {
                     this.現場管理.Child[0].RemoveChild(index);
                 }
             }
@@ -298,13 +298,13 @@ namespace Zalvozo.Data {
 
             //一般管理費
             append = new Assortment(this, "設計書1");
-            foreach (ZalvozoNode o in this.一般管理.Child[0].Child) {
+            foreach (EsconNode o in this.一般管理.Child[0].Child) {
                 append.AppendChild(o);
             }
             //一般管理費は、合計対象工事で共通のものでないと意味がないので
             //”その他の項目（ユーザー作成）”とそれ以外以外の項目は削除する
             for (int index = this.一般管理.Child[0].Child.Count -1; index >= 0 ; index--) {
-                if (this.一般管理.Child[0].Child[index].ClassType != ZalvozoCalssType.Others && this.一般管理.Child[0].Child[index].ClassType != ZalvozoCalssType.Ratio) {
+                if (this.一般管理.Child[0].Child[index].ClassType != EsconCalssType.Others && this.一般管理.Child[0].Child[index].ClassType != EsconCalssType.Ratio) {
                     this.一般管理.Child[0].RemoveChild(index);
                 }
             }
@@ -319,7 +319,7 @@ namespace Zalvozo.Data {
                 csed = new ZalvozoData(s);
                 //直接工事
                 append = new Assortment(this, "設計書" + Count.ToString());
-                foreach (ZalvozoNode o in csed.直接工事.Child[0].Child) {
+                foreach (EsconNode o in csed.直接工事.Child[0].Child) {
                     append.AppendChild(o);
                 }
                 // Direct work is appended at the end because its list holds only the 設計書N groups.
@@ -328,19 +328,19 @@ namespace Zalvozo.Data {
                 直接工事.Child[0].AppendChild(append);
                 //共通仮設
                 append = new Assortment(this, "設計書" + Count.ToString());
-                foreach (ZalvozoNode o in csed.共通仮設.Child[0].Child) {
+                foreach (EsconNode o in csed.共通仮設.Child[0].Child) {
                     append.AppendChild(o);
                 }
                 共通仮設.Child[0].Insert(Count, append);
                 //現場管理費
                 append = new Assortment(this, "設計書" + Count.ToString());
-                foreach (ZalvozoNode o in csed.現場管理.Child[0].Child) {
+                foreach (EsconNode o in csed.現場管理.Child[0].Child) {
                     append.AppendChild(o);
                 }
                 現場管理.Child[0].Insert(Count, append);
                 //一般管理費
                 append = new Assortment(this, "設計書" + Count.ToString());
-                foreach (ZalvozoNode o in csed.一般管理.Child[0].Child) {
+                foreach (EsconNode o in csed.一般管理.Child[0].Child) {
                     append.AppendChild(o);
                 }
                 一般管理.Child[0].Insert(Count, append);
@@ -351,10 +351,10 @@ namespace Zalvozo.Data {
             // After all sources are in, the name of every item inside each 共通仮設 group is made to
             // exist in the shared list, as an Others placeholder where missing. The index loop
             // runs backwards over the children.
-            foreach (ZalvozoNode node in 共通仮設.Child) {
+            foreach (EsconNode node in 共通仮設.Child) {
                 for (int index = node.Child.Count - 1; index >= 0; index--) {
-                    ZalvozoNode nd = node.Child[index];
-                    if (nd.ClassType == ZalvozoCalssType.Assortment) {
+                    EsconNode nd = node.Child[index];
+                    if (nd.ClassType == EsconCalssType.Assortment) {
                         this.AppenOthers(this.共通仮設.Child[0], nd.Child);
                     }
                 }
@@ -372,10 +372,10 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="baseNode"></param>
         /// <param name="appendNode"></param>
-        private void AppenOthers(ZalvozoNode baseNode, ZalvozoNodeList appendNode) {
+        private void AppenOthers(EsconNode baseNode, EsconNodeList appendNode) {
             // A name is added only when Find by name returns null. Names that already exist, and
             // duplicates inside appendNode, are not added again.
-            foreach (ZalvozoNode node in appendNode) {
+            foreach (EsconNode node in appendNode) {
                 if (baseNode.Child.Find(node.名称) == null) {
                     baseNode.AppendChild(new Others(node.名称));
                 }
@@ -520,7 +520,7 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="construction">喚起処理の工事区分</param>
         /// <param name="node">比率値を変更するノード</param>
-        private void CreateRatioNode(string construction, ZalvozoNode node) {
+        private void CreateRatioNode(string construction, EsconNode node) {
             // Items are taken in the order of Constant.Expense for the current standard and the
             // given code. Rate 1 makes a Ratio with its targets and rate methods. Any other rate
             // makes a plain heading.
@@ -580,19 +580,19 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="construction">編集処理の工事区分</param>
         /// <param name="node">変更された比率ノード</param>
-        public void ChangeSisin(string construction, ZalvozoNode node) {
+        public void ChangeSisin(string construction, EsconNode node) {
             string SisinId = Constant.Sisin[this.鏡.積算基準].ID;
             // The current children are kept aside so existing headings and their contents can be
             // reused under the new standard.
-            List<ZalvozoNode> orgNode = new List<ZalvozoNode>();
-            foreach (ZalvozoNode nd in node.Child[0].Child) {
+            List<EsconNode> orgNode = new List<EsconNode>();
+            foreach (EsconNode nd in node.Child[0].Child) {
                 orgNode.Add(nd);
             }
             node.Child[0].Child.Clear();
             // The first child is always kept in front. This needs at least one child under
             // Child[0].
             node.Child[0].AppendChild(orgNode[0]);
-            List<ZalvozoNode> SetRatio = new List<ZalvozoNode>();
+            List<EsconNode> SetRatio = new List<EsconNode>();
             Ratio ratio;
             bool flg;
             foreach (ExpenseItem item in Constant.Expense) {
@@ -612,7 +612,7 @@ namespace Zalvozo.Data {
                         }
                     } else {
                         flg = false;
-                        foreach (ZalvozoNode nd in orgNode) {
+                        foreach (EsconNode nd in orgNode) {
                             //新基準書きになって名称が変更されている場合がある
                             if (nd.名称 == item.Name ||
                                 (nd.名称 == "無償貸付機械等評価額" && item.Name == "官貸額") ||
@@ -631,13 +631,13 @@ namespace Zalvozo.Data {
             }
             // Ratios go after all headings, in Constant.Expense order. Old ratios are not reused
             // as objects.
-            foreach (ZalvozoNode n in SetRatio) {
+            foreach (EsconNode n in SetRatio) {
                 node.Child[0].AppendChild(n);
             }
             //共通仮設率部分元請区分変更のため
-            foreach (ZalvozoNode now in node.Child[0].Child) {
-                foreach (ZalvozoNode org in orgNode) {
-                    if (now.名称 == org.名称 && now.ClassType == ZalvozoCalssType.Ratio) {
+            foreach (EsconNode now in node.Child[0].Child) {
+                foreach (EsconNode org in orgNode) {
+                    if (now.名称 == org.名称 && now.ClassType == EsconCalssType.Ratio) {
                         now.PriceData[1] = org.PriceData[1];
                         now.PriceData[2] = org.PriceData[2];
                         now.PriceData[3] = org.PriceData[3];
@@ -651,12 +651,12 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="construction">セットされる工事区分</param>
         /// <param name="node">変更される比率ノード</param>
-        public void ChangeConstruction(string construction, ZalvozoNode node) {
+        public void ChangeConstruction(string construction, EsconNode node) {
             string SisinId = Constant.Sisin[this.鏡.積算基準].ID;
             // Only Ratio children are removed, walking backwards so the indices stay valid.
             // Headings are kept.
             for (int index = node.Child[0].Child.Count - 1; index >= 0; index--) {
-                if (node.Child[0].Child[index].ClassType == ZalvozoCalssType.Ratio) {
+                if (node.Child[0].Child[index].ClassType == EsconCalssType.Ratio) {
                     node.Child[0].RemoveChild(index);
                 }
             }
@@ -692,7 +692,7 @@ namespace Zalvozo.Data {
         public void CreateUserPriceList() {
             // The list is always rebuilt from scratch. Factory work is included even when 工場製作 is
             // なし.
-            this.UserPriceList = new ZalvozoNodeList();
+            this.UserPriceList = new EsconNodeList();
             this.CreateUserPriceList(this.直接工事);
             this.CreateUserPriceList(this.共通仮設);
             this.CreateUserPriceList(this.現場管理);
@@ -704,20 +704,20 @@ namespace Zalvozo.Data {
         /// 使用者作成の単価取得
         /// </summary>
         /// <param name="node"></param>
-        private void CreateUserPriceList(ZalvozoNode node) {
-            foreach (ZalvozoNode item in node.Child) {
+        private void CreateUserPriceList(EsconNode node) {
+            foreach (EsconNode item in node.Child) {
                 // The walk does not go below PriceHeavy items. User prices nested under them are
                 // not collected.
-                if (item.ClassType != ZalvozoCalssType.PriceHeavy) {
+                if (item.ClassType != EsconCalssType.PriceHeavy) {
                     CreateUserPriceList(item);
                 }
-                if (item.ClassType == ZalvozoCalssType.PriceBase || item.ClassType == ZalvozoCalssType.PriceExecution) {
+                if (item.ClassType == EsconCalssType.PriceBase || item.ClassType == EsconCalssType.PriceExecution) {
                     // Only items flagged as user-made are collected. The first item found with a
                     // given classification and serial wins, and later duplicates are skipped.
                     if (item.User) {
                         PriceBase pb = (PriceBase)item;
                         bool flg = false;
-                        foreach (ZalvozoNode upl in this.UserPriceList) {
+                        foreach (EsconNode upl in this.UserPriceList) {
                             PriceBase pb2 = (PriceBase)upl;
                             if (pb.大分類 == pb2.大分類 &&
                                 pb.中分類 == pb2.中分類 &&
@@ -742,14 +742,14 @@ namespace Zalvozo.Data {
         /// ノードリスト取得
         /// </summary>
         /// <returns></returns>
-        public ZalvozoNodeList GetPriceList() {
-            ZalvozoNodeList retList = new ZalvozoNodeList();
+        public EsconNodeList GetPriceList() {
+            EsconNodeList retList = new EsconNodeList();
             this.GetPriceList(this.直接工事,retList);
             this.GetPriceList(this.共通仮設,retList);
             this.GetPriceList(this.現場管理,retList);
             this.GetPriceList(this.一般管理,retList);
             // Factory prices are listed only when factory work is in use.
-            if (this.鏡.工場製作 != 工場製作状態.なし) {
+            if (this.鏡.工場製作 != e工場製作.無し) {
                 this.GetPriceList(this.工場製作,retList);
             }
             return retList;
@@ -760,17 +760,17 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="node"></param>
         /// <param name="ret"></param>
-        private void GetPriceList(ZalvozoNode node, ZalvozoNodeList ret) {
-            foreach (ZalvozoNode item in node.Child) {
-                if (item.ClassType != ZalvozoCalssType.PriceHeavy) {
+        private void GetPriceList(EsconNode node, EsconNodeList ret) {
+            foreach (EsconNode item in node.Child) {
+                if (item.ClassType != EsconCalssType.PriceHeavy) {
                     this.GetPriceList(item, ret);
                 }
                 // Unlike the user price list, every PriceBase and PriceExecution is collected
                 // here, user-made or not, and duplicates are removed by the same four codes.
-                if (item.ClassType == ZalvozoCalssType.PriceBase || item.ClassType == ZalvozoCalssType.PriceExecution) {
+                if (item.ClassType == EsconCalssType.PriceBase || item.ClassType == EsconCalssType.PriceExecution) {
                     PriceBase pb = (PriceBase)item;
                     bool flg = false;
-                    foreach (ZalvozoNode upl in ret) {
+                    foreach (EsconNode upl in ret) {
                         PriceBase pb2 = (PriceBase)upl;
                         if (pb.大分類 == pb2.大分類 &&
                             pb.中分類 == pb2.中分類 &&
@@ -902,7 +902,7 @@ namespace Zalvozo.Data {
         /// <summary>
         /// ユーザー単価リスト
         /// </summary>
-        public ZalvozoNodeList UserPrice { get { return this.UserPriceList; } }
+        public EsconNodeList UserPrice { get { return this.UserPriceList; } }
 
         #region 直接工事
 
@@ -957,7 +957,7 @@ namespace Zalvozo.Data {
         /// <param name="index"></param>
         /// <returns></returns>
         public double 工場製作積上(int index) {
-            if (this.鏡.工場製作 == 工場製作状態.なし) {
+            if (this.鏡.工場製作 == e工場製作.無し) {
                 return 0;
             }
 
@@ -1030,12 +1030,12 @@ namespace Zalvozo.Data {
             // Children are scanned in order and the first Ratio item's amount is returned. When
             // there is no ratio, the result is 0.
             for (int i = 0; i < this.共通仮設.Child[0].Child.Count; i++) {
-                if (this.共通仮設.Child[0].Child[i].ClassType == ZalvozoCalssType.Ratio) {
+                if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntg = this.共通仮設.Child[0].Child[i].数量;
                     priectg = this.共通仮設.Child[0].Child[i].金額;
                     break;
                 }
-                if (this.共通仮設.Child[0].Child[i].ClassType == ZalvozoCalssType.Assortment) {
+                if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountg = assortCountg + this.共通仮設.Child[0].Child[i].金額;
                 }
             }
@@ -1053,12 +1053,12 @@ namespace Zalvozo.Data {
             double pricectg = 0;
             double assortCountc = 0;
             for (int i = 0; i < this.共通仮設.Child[0].Child.Count; i++) {
-                if (this.共通仮設.Child[0].Child[i].ClassType == ZalvozoCalssType.Ratio) {
+                if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntc = this.共通仮設.Child[0].Child[i].数量;
                     pricectg = this.共通仮設.Child[0].Child[i].単価;
                     break;
                 }
-                if (this.共通仮設.Child[0].Child[i].ClassType == ZalvozoCalssType.Assortment) {
+                if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountc = assortCountc + this.共通仮設.Child[0].Child[i].金額;
                 }
             }
@@ -1078,7 +1078,7 @@ namespace Zalvozo.Data {
         /// <returns></returns>
         public double 間接労務費(int index) {
             // Without factory work, indirect labour is 0 before any other check.
-            if (this.鏡.工場製作 == 工場製作状態.なし) {
+            if (this.鏡.工場製作 == e工場製作.無し) {
                 return 0;
             }
             if (鏡.民間) {
@@ -1136,7 +1136,7 @@ namespace Zalvozo.Data {
         /// <returns></returns>
         public double 工場製作純工事費(int index) {
             // Factory net cost uses the same rounding row as the site net cost.
-            if (this.鏡.工場製作 == 工場製作状態.なし) {
+            if (this.鏡.工場製作 == e工場製作.無し) {
                 return 0;
             }
             double org;
@@ -1215,12 +1215,12 @@ namespace Zalvozo.Data {
             double priecg = 0;
             double assortCountg = 0;
             for (int i = 0; i < this.現場管理.Child[0].Child.Count; i++) {
-                if (this.現場管理.Child[0].Child[i].ClassType == ZalvozoCalssType.Ratio) {
+                if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntg = this.現場管理.Child[0].Child[i].数量;
                     priecg = this.現場管理.Child[0].Child[i].金額;
                     break;
                 }
-                if (this.現場管理.Child[0].Child[i].ClassType == ZalvozoCalssType.Assortment) {
+                if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountg = assortCountg + this.現場管理.Child[0].Child[i].金額;
                 }
             }
@@ -1238,12 +1238,12 @@ namespace Zalvozo.Data {
             double pricectg = 0;
             double assortCountc = 0;
             for (int i = 0; i < this.現場管理.Child[0].Child.Count; i++) {
-                if (this.現場管理.Child[0].Child[i].ClassType == ZalvozoCalssType.Ratio) {
+                if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntc = this.現場管理.Child[0].Child[i].数量;
                     pricectg = this.現場管理.Child[0].Child[i].単価;
                     break;
                 }
-                if (this.現場管理.Child[0].Child[i].ClassType == ZalvozoCalssType.Assortment) {
+                if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountc = assortCountc + this.現場管理.Child[0].Child[i].金額;
                 }
             }
@@ -1377,7 +1377,7 @@ namespace Zalvozo.Data {
         /// <returns></returns>
         public double 工場原価(int index) {
             // Factory cost is 0 without factory work or for a private estimate.
-            if (this.鏡.工場製作 == 工場製作状態.なし) {
+            if (this.鏡.工場製作 == e工場製作.無し) {
                 return 0;
             }
             if (鏡.民間) {
@@ -1455,12 +1455,12 @@ namespace Zalvozo.Data {
             double priecg = 0;
             double assortCountg = 0;
             for (int i = 0; i < this.一般管理.Child[0].Child.Count; i++) {
-                if (this.一般管理.Child[0].Child[i].ClassType == ZalvozoCalssType.Ratio) {
+                if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntg = this.一般管理.Child[0].Child[i].数量;
                     priecg = this.一般管理.Child[0].Child[i].金額;
                     break;
                 }
-                if (this.一般管理.Child[0].Child[i].ClassType == ZalvozoCalssType.Assortment) {
+                if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountg = assortCountg + this.一般管理.Child[0].Child[i].金額;
                 }
             }
@@ -1475,12 +1475,12 @@ namespace Zalvozo.Data {
             double pricectg = 0;
             double assortCountc = 0;
             for (int i = 0; i < this.一般管理.Child[0].Child.Count; i++) {
-                if (this.一般管理.Child[0].Child[i].ClassType == ZalvozoCalssType.Ratio) {
+                if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntc = this.一般管理.Child[0].Child[i].数量;
                     pricectg = this.一般管理.Child[0].Child[i].単価;
                     break;
                 }
-                if (this.一般管理.Child[0].Child[i].ClassType == ZalvozoCalssType.Assortment) {
+                if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountc = assortCountc + this.一般管理.Child[0].Child[i].金額;
                 }
             }
@@ -1840,7 +1840,7 @@ namespace Zalvozo.Data {
         /// <param name="baseNode">ベースノード</param>
         /// <param name="appendNodes">転換見出し</param>
         /// <param name="level">階層</param>
-        public void AppendAssortment(ZalvozoNode baseNode, TreeNodeCollection appendNodes, int level) {
+        public void AppendAssortment(EsconNode baseNode, TreeNodeCollection appendNodes, int level) {
             // A null collection ends the recursion for tree nodes without children.
             if (appendNodes == null) {
                 return;
@@ -1850,7 +1850,7 @@ namespace Zalvozo.Data {
                 // At level 5 an existing heading with the same name is not reused, and a new
                 // heading is always added.
                 if (level != 5) {
-                    foreach (ZalvozoNode eNode in baseNode.Child) {
+                    foreach (EsconNode eNode in baseNode.Child) {
                         if (eNode is Assortment && eNode.名称 == node.Text) {
                             AppendAssortment(eNode, node.Nodes, level + 1);
                             flg = true;
@@ -1927,9 +1927,9 @@ namespace Zalvozo.Data {
         /// 設計書の階層チェック
         /// </summary>
         /// <param name="node"></param>
-        private int CheckLevel(ZalvozoNode node) {
+        private int CheckLevel(EsconNode node) {
             for (int i = 0; i < node.Child.Count; i++) {
-                if (node.Child[i].ClassType == ZalvozoCalssType.Assortment) {
+                if (node.Child[i].ClassType == EsconCalssType.Assortment) {
                     // Headings deeper than level 5 give 30, and the first problem found is
                     // returned.
                     if (node.Child[i].GetLevel() > 5) {
@@ -1940,13 +1940,13 @@ namespace Zalvozo.Data {
                         return ret;
                     }
                 }
-                if (node.Child[i].ClassType == ZalvozoCalssType.PriceBase) {
+                if (node.Child[i].ClassType == EsconCalssType.PriceBase) {
                     // A base price above level 6 gives 10, and an execution price gives 20. Zero
                     // means no problem was found.
                     if (node.Child[i].GetLevel() < 6) {
                         return 10;
                     }
-                } else if (node.Child[i].ClassType == ZalvozoCalssType.PriceExecution) {
+                } else if (node.Child[i].ClassType == EsconCalssType.PriceExecution) {
                     if (node.Child[i].GetLevel() < 6) {
                         return 20;
                     }
@@ -1975,7 +1975,7 @@ namespace Zalvozo.Data {
             // calculating and restored afterwards. This covers direct work, common temporary and
             // factory work.
             if (priceMode == Calc.ePriceMode.実行予算) {
-                ZalvozoNodeList nodeList = new ZalvozoNodeList();
+                EsconNodeList nodeList = new EsconNodeList();
                 List<double> bakNumeric = new List<double>();
                 List<double> bakdivideNumeric = new List<double>();
                 ReplaceNumeric(直接工事, nodeList, bakNumeric, bakdivideNumeric);
@@ -1994,14 +1994,14 @@ namespace Zalvozo.Data {
         /// 設計書自動計算(新たなIC計算)
         /// </summary>
         /// <param name="clacNode"></param>
-        public void doCalc(ZalvozoNode clacNode) {
+        public void doCalc(EsconNode clacNode) {
             Calc.doCalc(this, Calc.ePriceMode.実行予算, clacNode, (Trial.Revise)null, true);
         }
 
-        private void ReplaceNumeric(ZalvozoNode node, ZalvozoNodeList sourceList, List<double> sourceNumeric, List<double> sourcedivideNumeric) {
+        private void ReplaceNumeric(EsconNode node, EsconNodeList sourceList, List<double> sourceNumeric, List<double> sourcedivideNumeric) {
             // The walk stops at the first node that is not a heading, so only heading chains from
             // the root are changed.
-            if (node.ClassType != ZalvozoCalssType.Assortment) {
+            if (node.ClassType != EsconCalssType.Assortment) {
                 return;
             }
             // The three lists line up by position. The node, its quantity and its rebate share one
@@ -2016,8 +2016,8 @@ namespace Zalvozo.Data {
             }
         }
 
-        private void ReplaceNumeric2(ZalvozoNode node, ZalvozoNodeList sourceList, List<double> sourceNumeric, List<double> sourcedivideNumeric) {
-            if (node.ClassType != ZalvozoCalssType.Assortment) {
+        private void ReplaceNumeric2(EsconNode node, EsconNodeList sourceList, List<double> sourceNumeric, List<double> sourcedivideNumeric) {
+            if (node.ClassType != EsconCalssType.Assortment) {
                 return;
             }
             for (int i = 0; i < sourceNumeric.Count; i++) {
@@ -2051,14 +2051,14 @@ namespace Zalvozo.Data {
         /// <summary>
         /// 施工単価合計の数量適用
         /// </summary>
-        private void do施工単価数量丸め(ZalvozoNode node, int numDigit) {
-            foreach (ZalvozoNode item in node.Child) {
+        private void do施工単価数量丸め(EsconNode node, int numDigit) {
+            foreach (EsconNode item in node.Child) {
                 // Quantities are rounded only for price items that sit directly under an execution
                 // price.
-                if (node.ClassType == ZalvozoCalssType.PriceExecution) {
-                    if (item.ClassType == ZalvozoCalssType.PriceBase ||
-                        item.ClassType == ZalvozoCalssType.PriceExecution ||
-                        item.ClassType == ZalvozoCalssType.PriceHeavy) {
+                if (node.ClassType == EsconCalssType.PriceExecution) {
+                    if (item.ClassType == EsconCalssType.PriceBase ||
+                        item.ClassType == EsconCalssType.PriceExecution ||
+                        item.ClassType == EsconCalssType.PriceHeavy) {
                         //単価マスタのデータを除けるには、施工単価合計の数量をとる必要がある。
                         //その数量は、他システムにも反映されているものとする。
                         //よって、ここでは数量を0にしない。
@@ -2066,7 +2066,7 @@ namespace Zalvozo.Data {
                     }
                 }
                 // The walk goes on only below execution prices and headings.
-                if (node.ClassType == ZalvozoCalssType.PriceExecution || node.ClassType == ZalvozoCalssType.Assortment) {
+                if (node.ClassType == EsconCalssType.PriceExecution || node.ClassType == EsconCalssType.Assortment) {
                     do施工単価数量丸め(item, numDigit);
                 }
             }
@@ -2094,7 +2094,7 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="PriceType">ZalvozoNodeTypeで指定された単価の種類</param>
         /// <returns></returns>
-        public int GetNextUserCode(ZalvozoCalssType PriceType) {
+        public int GetNextUserCode(EsconCalssType PriceType) {
             return GetNextUserCode(PriceType, null);
         }
 
@@ -2103,20 +2103,20 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="PriceType">ZalvozoNodeTypeで指定された単価の種類</param>
         /// <returns></returns>
-        public int GetNextUserCode(ZalvozoCalssType PriceType, List<ZalvozoNode> AthersList) {
+        public int GetNextUserCode(EsconCalssType PriceType, List<EsconNode> AthersList) {
             // Only base and execution prices have user codes. Other kinds get 0.
-            if (PriceType != ZalvozoCalssType.PriceBase && PriceType != ZalvozoCalssType.PriceExecution) { return 0; }
+            if (PriceType != EsconCalssType.PriceBase && PriceType != EsconCalssType.PriceExecution) { return 0; }
 
             // The search starts from 9999, so the first user code is 10000. For example, an
             // existing highest of 10004 gives 10005.
             int retCode = 9999;
-            foreach (ZalvozoNode node in this.UserPriceList) {
+            foreach (EsconNode node in this.UserPriceList) {
                 if (node.ClassType == PriceType) {
                     PriceBase price = (PriceBase)node;
                     // Only UK base prices or US execution prices with 00/00 middle and small
                     // classes count.
-                    if (PriceType == ZalvozoCalssType.PriceBase && price.大分類 != "UK") { continue; }
-                    if (PriceType == ZalvozoCalssType.PriceExecution && price.大分類 != "US") { continue; }
+                    if (PriceType == EsconCalssType.PriceBase && price.大分類 != "UK") { continue; }
+                    if (PriceType == EsconCalssType.PriceExecution && price.大分類 != "US") { continue; }
                     if (price.中分類 != "00") { continue; }
                     if (price.小分類 != "00") { continue; }
                     // 連番 must be numeric, because a non-numeric string makes Convert.ToInt32
@@ -2127,11 +2127,11 @@ namespace Zalvozo.Data {
                 }
             }
             if (AthersList != null) {
-                foreach (ZalvozoNode node in AthersList) {
+                foreach (EsconNode node in AthersList) {
                     if (node.ClassType == PriceType) {
                         PriceBase price = (PriceBase)node;
-                        if (PriceType == ZalvozoCalssType.PriceBase && price.大分類 != "UK") { continue; }
-                        if (PriceType == ZalvozoCalssType.PriceExecution && price.大分類 != "US") { continue; }
+                        if (PriceType == EsconCalssType.PriceBase && price.大分類 != "UK") { continue; }
+                        if (PriceType == EsconCalssType.PriceExecution && price.大分類 != "US") { continue; }
                         if (price.中分類 != "00") { continue; }
                         if (price.小分類 != "00") { continue; }
                         if (retCode < System.Convert.ToInt32(price.連番)) {
@@ -2158,7 +2158,7 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="Node">中分類、小分類を指定する単価</param>
         /// <returns></returns>
-        public int GetNextUserCode(PriceBase Node, ZalvozoNodeList AthersList) {
+        public int GetNextUserCode(PriceBase Node, EsconNodeList AthersList) {
             return GetNextUserCode(Node.大分類, Node.中分類, Node.小分類, AthersList);
         }
 
@@ -2180,10 +2180,10 @@ namespace Zalvozo.Data {
         /// <param name="Middle">連番を調べる単価種類の中分類</param>
         /// <param name="Little">連番を調べる単価種類の小分類</param>
         /// <returns></returns>
-        public int GetNextUserCode(string Large, string Middle, string Little, ZalvozoNodeList AthersList) {
+        public int GetNextUserCode(string Large, string Middle, string Little, EsconNodeList AthersList) {
             // The same 9999 floor applies here, for any classification triple.
             int retCode = 9999;
-            foreach (ZalvozoNode node in this.UserPriceList) {
+            foreach (EsconNode node in this.UserPriceList) {
                 PriceBase price = (PriceBase)node;
                 if (price.大分類 != Large) { continue; }
                 if (price.中分類 != Middle) { continue; }
@@ -2214,10 +2214,10 @@ namespace Zalvozo.Data {
         /// <param name="little">小分類</param>
         /// <param name="consecutive">連番</param>
         /// <returns></returns>
-        public ZalvozoNode GetUserPrice(string large, string middle, string little, string consecutive) {
+        public EsconNode GetUserPrice(string large, string middle, string little, string consecutive) {
             // Matching is exact string equality on all four codes. The first match is returned, or
             // null when there is none.
-            foreach (ZalvozoNode node in this.UserPriceList) {
+            foreach (EsconNode node in this.UserPriceList) {
                 PriceBase nd = (PriceBase)node;
                 if (nd.大分類 != large) { continue; }
                 if (nd.中分類 != middle) { continue; }
@@ -2243,7 +2243,7 @@ namespace Zalvozo.Data {
         /// <param name="priceBase">ユーザー作成単価</param>
         /// <param name="athersList">条件に加えるユーザー作成単価リスト</param>
         /// <returns></returns>
-        public bool FindUserPriceList(PriceBase priceBase, List<ZalvozoNode> athersList) {
+        public bool FindUserPriceList(PriceBase priceBase, List<EsconNode> athersList) {
             return FindUserPriceList(priceBase.大分類, priceBase.中分類, priceBase.小分類, priceBase.連番, athersList);
         }
 
@@ -2268,10 +2268,10 @@ namespace Zalvozo.Data {
         /// <param name="consecutive">連番</param>
         /// <param name="athersList">条件に加えるユーザー作成単価リスト</param>
         /// <returns></returns>
-        public bool FindUserPriceList(string large, string middle, string little, string consecutive, List<ZalvozoNode> athersList) {
+        public bool FindUserPriceList(string large, string middle, string little, string consecutive, List<EsconNode> athersList) {
             // The user list is searched first, then the optional extra list. A null extra list
             // means only the user list is searched.
-            foreach (ZalvozoNode node in this.UserPriceList) {
+            foreach (EsconNode node in this.UserPriceList) {
                 PriceBase nd = (PriceBase)node;
                 if (nd.大分類 != large) { continue; }
                 if (nd.中分類 != middle) { continue; }
@@ -2282,7 +2282,7 @@ namespace Zalvozo.Data {
             if (athersList == null) {
                 return false;
             }
-            foreach (ZalvozoNode node in athersList) {
+            foreach (EsconNode node in athersList) {
                 PriceBase nd = (PriceBase)node;
                 if (nd.大分類 != large) { continue; }
                 if (nd.中分類 != middle) { continue; }
