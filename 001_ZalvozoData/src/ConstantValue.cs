@@ -69,6 +69,7 @@ namespace Zalvozo.Data
   Lease = 0x01,
   Outside = 0x02,
   Cost = 0x03,
+  Work = 0x04,
  }
  public struct ExpenseItem
  {
@@ -143,6 +144,18 @@ namespace Zalvozo.Data
   public int 基本単価_単価;
  }
  /// <summary>
+ /// 処分費の再計算方法(Calc.ReCalc処分費)
+ /// </summary>
+ public enum etypeResetZero
+ {
+  /// <summary>
+  /// 0 通常(金額の割合で計算), 1 合計0(配下から集計し直す), 2 合意の処分費に戻す
+  /// </summary>
+  _通常 = 0,
+  _ZERO = 1,
+  _ResetMutual = 2
+ }
+ /// <summary>
  /// Values 5 to 7 name two-item combinations but are plain values, not bit sums of 2 to 4.
  /// </summary>
  public enum eイメージアップ
@@ -171,6 +184,18 @@ namespace Zalvozo.Data
   平成9 = 1,
   平成14 = 2
  }
+ /// <summary>
+ /// EsconNode.PriceDataの添字(工種比率の分子と分母)
+ /// </summary>
+ public enum e価格
+ {
+  /// <summary>
+  /// The numerator of 工種比率 is PriceData[2] and the denominator PriceData[1], as in
+  /// FieldUpkeep.工種比率 and EsconNode.工種比率.
+  /// </summary>
+  労務 = 1,
+  施工 = 2
+ }
  public enum e分類計算
  {
   通常 = 0,
@@ -179,7 +204,12 @@ namespace Zalvozo.Data
   単価優先1 = 20,
   単価優先2 = 21,
   代価扱い1 = 30,
-  代価扱い2 = 31
+  代価扱い2 = 31,
+  /// <summary>
+  /// As above, the tens digit names the method and the ones digit its variant (…1 is x0, …2 is
+  /// x1). The number is what 鏡.分類計算方法 saves to the file, so it takes the next free ten.
+  /// </summary>
+  数量優先1 = 40
  }
  public enum e単価区分
  {
@@ -250,6 +280,20 @@ namespace Zalvozo.Data
   無し = 0,
   工場のみ = 1,
   工場併用 = 2
+ }
+ /// <summary>
+ /// 積算基準(鏡.積算基準、Constant.Sisinの添字)
+ /// </summary>
+ public enum e積算基準
+ {
+  /// <summary>
+  /// The order of Constant.Sisin: 20000 国土交通省, 40000 農林水産省, 60000 上水道 H20まで,
+  /// 70000 上水道 H21以降.
+  /// </summary>
+  A = 0,
+  B = 1,
+  S = 2,
+  新システム歩掛 = 3
  }
  /// <summary>設計区分の列挙体
  /// たとえば(e設計区分.合算 | e設計区分.合意)
