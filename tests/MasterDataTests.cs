@@ -6,25 +6,13 @@ using System.Linq;
 using Xunit;
 using Zalvozo.Data;
 
-// The master database db/ESWDB.mdb of the working folder, read as the program reads it.
 [Collection("MasterDb")]
 public class MasterDataTests
 {
-	static readonly string ConnectionString =
-		"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Directory.GetCurrentDirectory() + @"\db\ESWDB.mdb;";
-
-	static OleDbConnection OpenAndLoad()
-	{
-		var cn = new OleDbConnection(ConnectionString);
-		cn.Open();
-		Constant.Initialize(cn);
-		return cn;
-	}
-
 	[Fact]
 	public void InitializeFillsEveryListFromTheMasterFile()
 	{
-		OpenAndLoad().Close();
+		MasterDb.OpenAndLoad().Close();
 
 		Assert.Equal(new[] { "東京都", "大阪府" }, Constant.PriceName.Select(p => p.Name));
 		Assert.Equal("昼間", Constant.LaborName[0].Name);
@@ -46,7 +34,7 @@ public class MasterDataTests
 	[Fact]
 	public void ExpenseForAnotherWorkTypeKeepsTheGeneralManagementRates()
 	{
-		var cn = OpenAndLoad();
+		var cn = MasterDb.OpenAndLoad();
 		try
 		{
 			Constant.SetApplicationComDataExpense(cn, "40000");
@@ -64,7 +52,7 @@ public class MasterDataTests
 	[Fact]
 	public void AutoCalcReturnsOneNodePerPriceRowOfTheRangeInCodeOrder()
 	{
-		OpenAndLoad().Close();
+		MasterDb.OpenAndLoad().Close();
 		var autoCalc = new AutoCalc();
 		int count = -1;
 		var steps = new List<int>();
@@ -72,7 +60,7 @@ public class MasterDataTests
 		autoCalc.NextCalcStep += (s, e) => steps.Add(e.CalcItem);
 
 		EsconNodeList ret;
-		Assert.True(autoCalc.Calc(ConnectionString, "RM", "01", "01", "0001", "ZA", "01", "01", "0001", 2, 1, out ret, 3));
+		Assert.True(autoCalc.Calc(MasterDb.ConnectionString, "RM", "01", "01", "0001", "ZA", "01", "01", "0001", 2, 1, out ret, 3));
 
 		Assert.Equal(3, count);
 		Assert.Equal(new[] { 0, 1, 2 }, steps);
@@ -83,7 +71,7 @@ public class MasterDataTests
 	[Fact]
 	public void GetPriceDataBuildsABasePriceFromItsRows()
 	{
-		var cn = OpenAndLoad();
+		var cn = MasterDb.OpenAndLoad();
 		try
 		{
 			PriceBase pb = DBData.GetPriceData(cn, "RM", "01", "01", "0001", 2, 2, 2.5, e設計区分.変更, true, 0);
