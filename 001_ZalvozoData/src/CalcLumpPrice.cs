@@ -36,6 +36,12 @@ namespace Zalvozo.Data
 						// 2000 into 2200, and 100 leaves it unchanged. Running this twice applies
 						// the factor twice.
 						priceBase.単価 *= lumpPriceData.単価 / 100;
+						//計算は労務区分ごとの金額から単価を出し直すので、そちらも変換する
+						for ( int i = 0; i < priceBase.労務金額.Length; i++ )
+						{
+							priceBase.労務単価[ i ] *= lumpPriceData.単価 / 100;
+							priceBase.労務金額[ i ] *= lumpPriceData.単価 / 100;
+						}
 						priceBase.数量 *= lumpPriceData.数量 / 100;
 					}
 				}

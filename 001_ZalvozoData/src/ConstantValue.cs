@@ -69,7 +69,11 @@ namespace Zalvozo.Data
   Lease = 0x01,
   Outside = 0x02,
   Cost = 0x03,
-  Work = 0x04,
+  /// <summary>
+  /// The name Calc gives Nomal (priced from its own breakdown, the type every node starts with):
+  /// the same value.
+  /// </summary>
+  Work = Nomal,
  }
  public struct ExpenseItem
  {
@@ -206,10 +210,10 @@ namespace Zalvozo.Data
   代価扱い1 = 30,
   代価扱い2 = 31,
   /// <summary>
-  /// As above, the tens digit names the method and the ones digit its variant (…1 is x0, …2 is
-  /// x1). The number is what 鏡.分類計算方法 saves to the file, so it takes the next free ten.
+  /// The name Calc gives 通常 (the amount is the children's total and the quantity divides it; …1
+  /// is x0): the same value, which 鏡.分類計算方法 starts with and saves to the file.
   /// </summary>
-  数量優先1 = 40
+  数量優先1 = 通常
  }
  public enum e単価区分
  {

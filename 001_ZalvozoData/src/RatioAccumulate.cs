@@ -125,7 +125,10 @@ namespace Zalvozo.Data
         public RatioAccumulate()
             : base( EsconCalssType.RatioAccumulate )
         {
-
+            //項目一覧は空で始める(積上の計と保存が一覧を読む)
+            共通仮設 = new List<RatioAccumulateItem>();
+            現場管理 = new List<RatioAccumulateItem>();
+            一般管理 = new List<RatioAccumulateItem>();
         }
 
         public RatioAccumulate( XmlNode xmlNode, string version ) :

@@ -262,9 +262,12 @@ namespace Zalvozo.Data {
             直接工事.Child[0].Child.Clear();
             直接工事.Child[0].AppendChild(append);
 
+            // The overhead 設計書1 groups take the items of a second load of the base file, so the
+            // Others and Ratio items left in the shared lists below are not also the group's.
+            csed = new ZalvozoData(basefile);
             //共通仮設
             append = new Assortment(this, "設計書1");
-            foreach (EsconNode o in this.共通仮設.Child[0].Child) {
+            foreach (EsconNode o in csed.共通仮設.Child[0].Child) {
                 append.AppendChild(o);
             }
             //共通仮設は、合計対象工事で共通のものでないと意味がないので
@@ -284,7 +287,7 @@ namespace Zalvozo.Data {
 
             //現場管理費
             append = new Assortment(this, "設計書1");
-            foreach (EsconNode o in this.現場管理.Child[0].Child) {
+            foreach (EsconNode o in csed.現場管理.Child[0].Child) {
                 append.AppendChild(o);
             }
             //現場管理費は、合計対象工事で共通のものでないと意味がないので
@@ -298,7 +301,7 @@ namespace Zalvozo.Data {
 
             //一般管理費
             append = new Assortment(this, "設計書1");
-            foreach (EsconNode o in this.一般管理.Child[0].Child) {
+            foreach (EsconNode o in csed.一般管理.Child[0].Child) {
                 append.AppendChild(o);
             }
             //一般管理費は、合計対象工事で共通のものでないと意味がないので
@@ -1975,6 +1978,10 @@ namespace Zalvozo.Data {
             // calculating and restored afterwards. This covers direct work, common temporary and
             // factory work.
             if (priceMode == Calc.ePriceMode.実行予算) {
+                //実行予算の諸経費は率計上_実行予算から取るので、無ければ作成
+                if (率計上_実行予算 == null) {
+                    率計上_実行予算 = new RatioAccumulateBudget();
+                }
                 EsconNodeList nodeList = new EsconNodeList();
                 List<double> bakNumeric = new List<double>();
                 List<double> bakdivideNumeric = new List<double>();

@@ -1,0 +1,117 @@
+using System.Data.OleDb;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using Zalvozo.Data;
+
+// A new estimate of standard 20000 (river works) and its calculation, with the rates and rounding
+// rows of db/master.sql.
+[Collection("MasterDb")]
+public class EstimateCalcTests
+{
+	[Fact]
+	public void NewEstimateHasThePartsRatioItemsAndRoundingRowsOfTheMaster()
+	{
+		MasterDb.OpenAndLoad().Close();
+
+		var ed = new ZalvozoData(0, 鏡 => 鏡.消費税率 = 10);
+
+		Assert.Equal(Application.ProductVersion, ed.SelectSingleNode("ESW4").Attributes["VERTION"].Value);
+		Assert.Equal("国土交通省(下水道)積算基準", ed.鏡.積算基準名);
+		Assert.Equal(12, ed.鏡.丸め.Count);
+		Assert.Equal(1000, ed.鏡.丸め["共通仮設費率分"].位置);
+		Assert.Equal(10000, ed.鏡.丸め["工事価格"].位置);
+		Assert.Equal(e丸め.切捨て, ed.鏡.丸め["工事価格"].種類);
+		Assert.Equal("直接工事費計", ed.直接工事.Child[0].名称);
+		Assert.Equal(new[] { "直接工事費", "運搬費", "準備費", "安全費", "支給品費", "無償貸付機械等評価額", "共通仮設費率分" },
+			ed.共通仮設.Child[0].Child.Select(n => n.名称));
+		var common = (Ratio)ed.共通仮設.Child[0].Child[6];
+		Assert.Equal(new[] { "直接工事費", "支給品費", "無償貸付機械等評価額" }, common.RatioTargetList.Select(t => t.名称));
+		Assert.Equal(new[] { 6000000d, 1000000000d, 999999999999d }, common.RateMethodList.Select(m => m.範囲));
+		Assert.Equal(new[] { "純工事費", "現場管理費率分" }, ed.現場管理.Child[0].Child.Select(n => n.名称));
+		Assert.Equal(new[] { "工事原価", "一般管理費率分" }, ed.一般管理.Child[0].Child.Select(n => n.名称));
+		Assert.IsType<Ratio>(ed.一般管理.Child[0].Child[1]);
+		Assert.NotNull(ed.工場製作);
+		Assert.Empty(ed.UserPriceList);
+		// The user's settings reach the trial copy of the cover.
+		Assert.Equal(10, ed.試し計算.鏡.消費税率);
+		Assert.False(ed.計算結果補正.Revise);
+	}
+
+	// One work type: 10 labourers at 25,100 and 5,000 m3 of concrete at 18,400 (price list 1).
+	static ZalvozoData Estimate(OleDbConnection cn, ZalvozoData.UserDef userDef, out EsconNode concrete)
+	{
+		var ed = new ZalvozoData(0, userDef);
+		EsconNode work = ed.直接工事.Child[0].AppendChild(new Assortment(ed, "工種"));
+		work.数量 = 1;
+		work.AppendChild(DBData.GetPriceData(cn, "RM", "01", "01", "0001", 1, 1, 10, ed.鏡.設計区分, false, 2));
+		concrete = work.AppendChild(DBData.GetPriceData(cn, "ZA", "01", "01", "0001", 1, 1, 5000, ed.鏡.設計区分, false, 2));
+		return ed;
+	}
+
+	[Fact]
+	public void CalculationGivesTheTotalsWorkedByHand()
+	{
+		var cn = MasterDb.OpenAndLoad();
+		EsconNode concrete;
+		var ed = Estimate(cn, 鏡 => 鏡.消費税率 = 10, out concrete);
+		cn.Close();
+
+		ed.doCalc();
+
+		// 直接工事費 251,000 + 92,000,000 = 92,251,000
+		// 共通仮設: P = 92,251,000 (6M..1G): 238.6 * P^-0.1888 = 7.4797 -> 7.48, + 2.00 (市街地) = 9.48%
+		//   92,251,000 * 9.48% = 8,745,394 -> 8,745,000 (千円切捨て); 純工事費 100,996,000
+		// 現場管理: 1228.2 * 100,996,000^-0.21 = 25.607 -> 25.61, + 1.50 = 27.11%
+		//   27,380,015 -> 27,380,000; 間接工事費 36,125,000; 工事原価 128,376,000
+		// 一般管理: -4.63586 * log10(128,376,000) + 51.34242 = 13.7526 -> 13.75% (前払金 1.0)
+		//   17,651,700 -> 17,651,000; 128,376,000 + 17,651,000 = 146,027,000, 工事価格 万円切捨て 146,020,000,
+		//   the 7,000 taken off 一般管理費: 17,644,000
+		// 消費税 10%: 14,602,000; 請負工事費 160,622,000
+		Assert.Equal(92251000, ed.直接工事費(0));
+		Assert.Equal(8745000, ed.共通仮設費(0));
+		Assert.Equal(100996000, ed.純工事費(0));
+		Assert.Equal(27380000, ed.現場管理費(0));
+		Assert.Equal(36125000, ed.間接工事費(0));
+		Assert.Equal(128376000, ed.工事原価(0));
+		Assert.Equal(17644000, ed.一般管理費(0));
+		Assert.Equal(146020000, ed.工事価格(0));
+		Assert.Equal(14602000, ed.消費税(0));
+		Assert.Equal(160622000, ed.請負工事費(0));
+		Assert.Equal(160622000, ed.鏡.請負工事費);
+	}
+
+	// The budget prices each item by its own breakdown unless it is bought outside at 外単, and takes
+	// the overhead rates from 率計上_実行予算.
+	[Fact]
+	public void BudgetCalculationTakesOutsidePricesAndTheBudgetRates()
+	{
+		var cn = MasterDb.OpenAndLoad();
+		EsconNode concrete;
+		var ed = Estimate(cn, 鏡 => { 鏡.消費税率 = 10; 鏡.工事価格調整 = false; }, out concrete);
+		cn.Close();
+		concrete.PriceType = EsconPriceType.Outside;
+		concrete.外単 = 17000;
+		ed.率計上_実行予算 = new RatioAccumulateBudget
+		{
+			共通仮設費率入力 = RatioAccumulateCalcType.Ratio, 共通仮設費率入力値 = 5,
+			現場管理費率入力 = RatioAccumulateCalcType.Ratio, 現場管理費率入力値 = 20,
+			一般管理費率入力 = RatioAccumulateCalcType.Ratio, 一般管理費率入力値 = 10,
+		};
+
+		ed.doCalc(Calc.ePriceMode.実行予算);
+
+		// 直接工事費 251,000 + 5,000 * 17,000 = 85,251,000; 共通仮設 5%: 4,262,550 -> 4,262,000
+		// 純工事費 89,513,000; 現場管理 20%: 17,902,600 -> 17,902,000; 工事原価 107,415,000
+		// 一般管理 10%: 10,741,500 -> 10,741,000; 工事価格 118,156,000; 消費税 11,815,600; 請負 129,971,600
+		Assert.Equal(85251000, ed.実行予算_直接工事費);
+		Assert.Equal(4262000, ed.実行予算_共通仮設費計);
+		Assert.Equal(89513000, ed.実行予算_純工事費);
+		Assert.Equal(17902000, ed.実行予算_現場管理費計);
+		Assert.Equal(107415000, ed.実行予算_工事原価);
+		Assert.Equal(10741000, ed.実行予算_一般管理費計);
+		Assert.Equal(118156000, ed.実行予算_工事価格);
+		Assert.Equal(11815600, ed.実行予算_消費税);
+		Assert.Equal(129971600, ed.実行予算_請負工事費);
+	}
+}
