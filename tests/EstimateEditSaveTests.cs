@@ -155,10 +155,21 @@ public class EstimateEditSaveTests
 		string path = Path.GetTempFileName();
 		try
 		{
-			Edited().SaveAsFull(path);
+			// The form needs headings down to level 5 (直接工事費計 is 1) and the prices below them.
+			ZalvozoData ed = Edited();
+			EsconNode heading = ed.直接工事.Child[0].Child[1];
+			for (int level = 3; level <= 5; level++)
+				heading = heading.AppendChild(new Assortment(ed, "細目" + level));
+			heading.AppendChild(new PriceBase("鋼材", "SS400", "UK", "00", "00", "10004") { User = true });
+			ed.直接工事.Child[0].RemoveChild(0);
+			ed.SaveAsFull(path);
 			string error;
-			new ZalvozoData(path).CheckFormt(out error);
+			Assert.Equal(1, new ZalvozoData(path).CheckFormt(out error));
 			Assert.Equal("", error);
+
+			// A price above level 6 stops the form.
+			Assert.Equal(0, Edited().CheckFormt(out error));
+			Assert.Equal("基本単価が6階層目より上にあります。", error);
 
 			// A file cut off halfway does not open.
 			byte[] bytes = File.ReadAllBytes(path);

@@ -1918,8 +1918,19 @@ namespace Zalvozo.Data {
         /// </returns>
         public int CheckFormt(out string ErrorString) {
             ErrorString = "";
-            //この設計書チェック自体は、実装されていません。
-            return 0;
+            //直接工事の階層が帳票に収まらなければ中止
+            switch (this.CheckLevel(this.直接工事)) {
+                case 10:
+                    ErrorString = "基本単価が6階層目より上にあります。";
+                    return 0;
+                case 20:
+                    ErrorString = "施工単価が6階層目より上にあります。";
+                    return 0;
+                case 30:
+                    ErrorString = "分類が5階層を超えています。";
+                    return 0;
+            }
+            return 1;
         }
 
         #endregion
