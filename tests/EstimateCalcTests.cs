@@ -114,4 +114,18 @@ public class EstimateCalcTests
 		Assert.Equal(11815600, ed.実行予算_消費税);
 		Assert.Equal(129971600, ed.実行予算_請負工事費);
 	}
+
+	// A labour price takes the rate of its own labour class (夜間 37,650), not the day rate.
+	[Fact]
+	public void LabourIsPricedAtItsLabourClass()
+	{
+		var cn = MasterDb.OpenAndLoad();
+		var ed = new ZalvozoData(0, null);
+		EsconNode night = ed.直接工事.Child[0].AppendChild(DBData.GetPriceData(cn, "RM", "01", "01", "0001", 1, 2, 1, ed.鏡.設計区分, false, 2));
+		cn.Close();
+
+		ed.doCalc();
+
+		Assert.Equal(37650, night.単価);
+	}
 }
