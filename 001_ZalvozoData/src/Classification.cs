@@ -33,27 +33,13 @@ namespace Zalvozo.Data
 		{
 			this.丸め前 = Sogo.Tools.Xml.GetValueDouble( xmlNode, "丸め前" );
 			this.Mutual丸め前 = Sogo.Tools.Xml.GetValueDouble( xmlNode, "Mutual丸め前" );
-			//子供を探索していく
+			//子供を探索していく(値の要素はCreateNodeがnullを返す)
 			foreach ( XmlNode node in xmlNode.ChildNodes )
 			{
-				if ( node.Name == "分類" )
+				EsconNode child = EsconNode.CreateNode( node, version );
+				if ( child != null )
 				{
-					this.AppendChild( new Assortment( node, version ) );
-				}
-				else if ( node.Name == "明細" )
-				{
-					if ( node.Attributes[ 0 ].Value == "基本単価" )
-					{
-						this.AppendChild( new PriceBase( node, version ) );
-					}
-					else if ( node.Attributes[ 0 ].Value == "施工単価" )
-					{
-						this.AppendChild( new PriceExecution( node, version ) );
-					}
-					else if ( node.Attributes[ 0 ].Value == "重機" )
-					{
-						this.AppendChild( new PriceHeavy( node, version ) );
-					}
+					this.AppendChild( child );
 				}
 			}
 		}

@@ -36,27 +36,13 @@ namespace Zalvozo.Data
 		{
 			this.積上分 = Sogo.Tools.Xml.GetValueDouble( xmlNode, "積上分" );
 			this.org純工事費 = Sogo.Tools.Xml.GetValueDouble( xmlNode, "org純工事費" );
-			//子供を探索していく
+			//子供を探索していく(値の要素はCreateNodeがnullを返す)
 			foreach ( XmlNode node in xmlNode.ChildNodes )
 			{
-				if ( node.Name == "分類" )
+				EsconNode child = EsconNode.CreateNode( node, version );
+				if ( child != null )
 				{
-					this.AppendChild( new Assortment( node, version ) );
-				}
-				else if ( node.Name == "明細" )
-				{
-					if ( node.Attributes[ 0 ].Value == "基本単価" )
-					{
-						this.AppendChild( new PriceBase( node, version ) );
-					}
-					else if ( node.Attributes[ 0 ].Value == "施工単価" )
-					{
-						this.AppendChild( new PriceExecution( node, version ) );
-					}
-					else if ( node.Attributes[ 0 ].Value == "重機" )
-					{
-						this.AppendChild( new PriceHeavy( node, version ) );
-					}
+					this.AppendChild( child );
 				}
 			}
 		}
