@@ -128,4 +128,23 @@ public class EstimateCalcTests
 
 		Assert.Equal(37650, night.単価);
 	}
+
+	// Recalculating one edited item refreshes its outside price and ends the calculation.
+	[Fact]
+	public void PartialRecalculationRefreshesTheEditedOutsidePrice()
+	{
+		var cn = MasterDb.OpenAndLoad();
+		EsconNode concrete;
+		var ed = Estimate(cn, null, out concrete);
+		cn.Close();
+		concrete.PriceType = EsconPriceType.Outside;
+		concrete.外単 = 17000;
+		ed.doCalc(Calc.ePriceMode.実行予算);
+		concrete.外単 = 16000;
+
+		ed.doCalc(concrete);
+
+		Assert.Equal(5000 * 16000, concrete.OutsidePrice.外注);
+		Assert.False(Calc.CalcFlag);
+	}
 }

@@ -1059,6 +1059,7 @@ namespace Zalvozo.Data
 				PriceOutside(ed.直接工事, clacNode, false);
 			}
 
+			CalcFlag = false;
 			return true;
 		}
 
