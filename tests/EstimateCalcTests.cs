@@ -147,4 +147,62 @@ public class EstimateCalcTests
 		Assert.Equal(5000 * 16000, concrete.OutsidePrice.外注);
 		Assert.False(Calc.CalcFlag);
 	}
+
+	// Factory work beside the site work: the factory's indirect labour and factory management rates
+	// (cover defaults 32.2% and 28.8%), its cost, and general management on both.
+	[Fact]
+	public void FactoryWorkAddsItsCostAndOverheads()
+	{
+		var cn = MasterDb.OpenAndLoad();
+		EsconNode concrete;
+		var ed = Estimate(cn, 鏡 => { 鏡.消費税率 = 10; 鏡.工場製作 = e工場製作.工場併用; }, out concrete);
+		EsconNode fab = ed.工場製作.工場製作.AppendChild(new Assortment(ed, "鋼材製作"));
+		fab.数量 = 1;
+		fab.AppendChild(DBData.GetPriceData(cn, "ZA", "02", "01", "0001", 1, 1, 20, ed.鏡.設計区分, false, 2));
+		fab.AppendChild(DBData.GetPriceData(cn, "RM", "01", "01", "0002", 1, 1, 100, ed.鏡.設計区分, false, 2));
+		ed.工場製作.SetFactoryyLabor(true);
+		// A material marked 工場塗装 (the concrete stands for the paint) is left out of the management base.
+		fab.AppendChild(DBData.GetPriceData(cn, "ZA", "01", "01", "0001", 1, 1, 10, ed.鏡.設計区分, false, 2)).工場塗装 = true;
+		cn.Close();
+
+		ed.doCalc();
+
+		// Steel 20 * 118,000 = 2,360,000, labour 100 * 29,700 = 2,970,000, paint 10 * 18,400 = 184,000: 5,514,000
+		// 間接労務費 2,970,000 * 32.2% = 956,340; 工場製作純工事費 6,470,340
+		// 工場管理費 (5,514,000 + 956,340 - 184,000) * 28.8% = 1,810,465.92 -> 1,810,465; 工場原価 8,280,805
+		// 一般管理: P = 128,376,000 + 8,280,805 = 136,656,805: -4.63586 * log10(P) + 51.34242 = 13.6268 -> 13.63%
+		//   18,626,322 -> 18,626,000; 128,376,000 + 8,280,805 + 18,626,000 = 155,282,805, 工事価格 155,280,000,
+		//   the 2,805 taken off 一般管理費: 18,623,195; 消費税 15,528,000; 請負工事費 170,808,000
+		Assert.Equal(5514000, ed.工場製作積上(0));
+		Assert.Equal(956340, ed.間接労務費(0));
+		Assert.Equal(6470340, ed.工場製作純工事費(0));
+		Assert.Equal(1810465, ed.工場管理費(0));
+		Assert.Equal(8280805, ed.工場原価(0));
+		Assert.Equal(128376000, ed.工事原価(0));
+		Assert.Equal(18623195, ed.一般管理費(0));
+		Assert.Equal(155280000, ed.工事価格(0));
+		Assert.Equal(170808000, ed.請負工事費(0));
+	}
+
+	// A private-sector estimate: direct work plus 経費, less the discount, with the 工事価格 rounding
+	// kept as 民間調整額; no overheads.
+	[Fact]
+	public void PrivateEstimateTakesExpensesAndDiscount()
+	{
+		var cn = MasterDb.OpenAndLoad();
+		EsconNode concrete;
+		var ed = Estimate(cn, 鏡 => { 鏡.消費税率 = 10; 鏡.民間 = true; 鏡.経費率 = 15; 鏡.値引額 = 1000; }, out concrete);
+		cn.Close();
+
+		ed.doCalc();
+
+		// 直接工事費 92,251,000; 経費 15%: 13,837,650; less 1,000: 106,087,650,
+		// 万円切捨て 106,080,000 (民間調整額 7,650); 消費税 10,608,000; 請負工事費 116,688,000
+		Assert.Equal(92251000, ed.直接工事費(0));
+		Assert.Equal(0, ed.共通仮設費(0) + ed.現場管理費(0) + ed.一般管理費(0));
+		Assert.Equal(13837650, ed.経費(0));
+		Assert.Equal(7650, ed.鏡.民間調整額);
+		Assert.Equal(106080000, ed.工事価格(0));
+		Assert.Equal(116688000, ed.鏡.請負工事費);
+	}
 }
