@@ -62,6 +62,9 @@ INSERT INTO DBK_丸め SELECT 費目区分, 経費種別, 桁, 丸め種別, 丸
 -- Work types (工事工種) of a standard; the rate tables below are given for work type 20000.
 CREATE TABLE MST_工事工種 (基準番号 TEXT NOT NULL, 工事工種番号 TEXT NOT NULL, 工事工種名 TEXT NOT NULL);
 INSERT INTO MST_工事工種 VALUES ('20000', '20000', '河川工事');
+INSERT INTO MST_工事工種 SELECT '40000', 工事工種番号, 工事工種名 FROM MST_工事工種 WHERE 基準番号 = '20000';
+INSERT INTO MST_工事工種 SELECT '60000', 工事工種番号, 工事工種名 FROM MST_工事工種 WHERE 基準番号 = '20000';
+INSERT INTO MST_工事工種 SELECT '70000', 工事工種番号, 工事工種名 FROM MST_工事工種 WHERE 基準番号 = '20000';
 
 -- Expense items of standard 20000 (ZalvozoData.CreateRatioNode): 費目区分 20000 共通仮設, 40000 現場管理,
 -- 60000 一般管理; 率積フラグ 1 makes a rate item (Ratio), 0 a heading.
@@ -75,6 +78,11 @@ INSERT INTO DBK_経費費目 VALUES ('20000', '20000', '05', '無償貸付機械
 INSERT INTO DBK_経費費目 VALUES ('20000', '20000', '90', '共通仮設費率分', 1, 1, 1, '9');
 INSERT INTO DBK_経費費目 VALUES ('20000', '40000', '90', '現場管理費率分', 1, 1, 1, '9');
 INSERT INTO DBK_経費費目 VALUES ('20000', '60000', '90', '一般管理費率分', 1, 1, 1, '9');
+-- The other standards take the same items; standard 40000 names the loaned machines 官貸額.
+INSERT INTO DBK_経費費目 SELECT '40000', 費目区分, 経費種別, CASE 経費種別名 WHEN '無償貸付機械等評価額' THEN '官貸額' ELSE 経費種別名 END,
+	率積フラグ, 累計フラグ, 削除不可, 計算順序 FROM DBK_経費費目 WHERE 基準番号 = '20000';
+INSERT INTO DBK_経費費目 SELECT '60000', 費目区分, 経費種別, 経費種別名, 率積フラグ, 累計フラグ, 削除不可, 計算順序 FROM DBK_経費費目 WHERE 基準番号 = '20000';
+INSERT INTO DBK_経費費目 SELECT '70000', 費目区分, 経費種別, 経費種別名, 率積フラグ, 累計フラグ, 削除不可, 計算順序 FROM DBK_経費費目 WHERE 基準番号 = '20000';
 
 -- What each rate item is taken of (the names of items beside it, Calc.CalcRatioP).
 CREATE TABLE DBK_率計算1 (基準番号 TEXT NOT NULL, 費目区分 TEXT NOT NULL, 経費種別番号 TEXT NOT NULL, 対象名称 TEXT NOT NULL, 式 TEXT);
@@ -83,6 +91,10 @@ INSERT INTO DBK_率計算1 VALUES ('20000', '20000', '90', '支給品費', '+');
 INSERT INTO DBK_率計算1 VALUES ('20000', '20000', '90', '無償貸付機械等評価額', '+');
 INSERT INTO DBK_率計算1 VALUES ('20000', '40000', '90', '純工事費', '+');
 INSERT INTO DBK_率計算1 VALUES ('20000', '60000', '90', '工事原価', '+');
+INSERT INTO DBK_率計算1 SELECT '40000', 費目区分, 経費種別番号, CASE 対象名称 WHEN '無償貸付機械等評価額' THEN '官貸額' ELSE 対象名称 END, 式
+	FROM DBK_率計算1 WHERE 基準番号 = '20000';
+INSERT INTO DBK_率計算1 SELECT '60000', 費目区分, 経費種別番号, 対象名称, 式 FROM DBK_率計算1 WHERE 基準番号 = '20000';
+INSERT INTO DBK_率計算1 SELECT '70000', 費目区分, 経費種別番号, 対象名称, 式 FROM DBK_率計算1 WHERE 基準番号 = '20000';
 
 -- Rate tables (Calc.CalcRatio): the first row whose 範囲金額 is not below the amount P applies; an empty 式
 -- gives the fixed 率 (%), otherwise 式 gives the rate from P with 定数A and 定数B (CalcUserRate.Calc).
@@ -102,6 +114,9 @@ INSERT INTO DBK_率計算2 VALUES ('20000', '40000', '90', '20000', 999999999999
 INSERT INTO DBK_率計算2 VALUES ('20000', '60000', '90', '20000', 5000000, 20.29, 0, 0, '');
 INSERT INTO DBK_率計算2 VALUES ('20000', '60000', '90', '20000', 3000000000, 0, -4.63586, 51.34242, '_P*A+B');
 INSERT INTO DBK_率計算2 VALUES ('20000', '60000', '90', '20000', 999999999999, 7.41, 0, 0, '');
+INSERT INTO DBK_率計算2 SELECT '40000', 費目区分, 経費種別番号, 工事工種番号, 範囲金額, 率, 定数A, 定数B, 式 FROM DBK_率計算2 WHERE 基準番号 = '20000';
+INSERT INTO DBK_率計算2 SELECT '60000', 費目区分, 経費種別番号, 工事工種番号, 範囲金額, 率, 定数A, 定数B, 式 FROM DBK_率計算2 WHERE 基準番号 = '20000';
+INSERT INTO DBK_率計算2 SELECT '70000', 費目区分, 経費種別番号, 工事工種番号, 範囲金額, 率, 定数A, 定数B, 式 FROM DBK_率計算2 WHERE 基準番号 = '20000';
 
 -- Areas and the surcharge per load class (トン) and area for heavy machine transport (PriceHeavy).
 CREATE TABLE MST_地区 (NO INTEGER PRIMARY KEY, 地区 INTEGER NOT NULL, 地区名 TEXT NOT NULL);

@@ -129,6 +129,29 @@ public class EstimateCalcTests
 		Assert.Equal(37650, night.単価);
 	}
 
+	// A new estimate of each standard of Constant.Sisin calculates; standard 60000 (e積算基準.S) leaves the
+	// cover's 共通率地域補正 (2.0%) out of the common temporary rate.
+	[Fact]
+	public void EachStandardCalculatesAndStandardSLeavesOutTheAreaCorrection()
+	{
+		var cn = MasterDb.OpenAndLoad();
+		// 直接工事費 15 * 28,100 = 421,500: 12.53% + 2.0% = 61,243 -> 61,000; 12.53% alone: 52,813 -> 52,000
+		int[] expected = { 61000, 61000, 52000, 61000 };
+		for (int sisin = 0; sisin < expected.Length; sisin++)
+		{
+			var ed = new ZalvozoData(sisin, null);
+			EsconNode work = ed.直接工事.Child[0].AppendChild(new Assortment(ed, "工種"));
+			work.数量 = 1;
+			work.AppendChild(DBData.GetPriceData(cn, "RM", "01", "01", "0002", 2, 1, 15, ed.鏡.設計区分, false, 2));
+
+			ed.doCalc();
+
+			Assert.Equal(421500, ed.直接工事費(0));
+			Assert.Equal(expected[sisin], ed.共通仮設費(0));
+		}
+		cn.Close();
+	}
+
 	// Recalculating one edited item refreshes its outside price and ends the calculation.
 	[Fact]
 	public void PartialRecalculationRefreshesTheEditedOutsidePrice()

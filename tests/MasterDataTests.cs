@@ -19,12 +19,12 @@ public class MasterDataTests
 		Assert.Contains(Constant.Unit, u => u.Code == "008" && u.Name == "人");
 		foreach (SisinData sisin in Constant.Sisin)
 			Assert.Contains(Constant.PlaceRound, r => r.Sisin == sisin.ID && r.Target == "工事価格" && r.Place == "10000");
-		ExpenseItem general = Constant.Expense.Single(e => e.Name == "一般管理費率分");
+		ExpenseItem general = Constant.Expense.Single(e => e.Sisin == "20000" && e.Name == "一般管理費率分");
 		Assert.Equal("工事原価", general.Target.Single().Name);
 		Assert.Equal(new[] { 5000000d, 3000000000d, 999999999999d }, general.Area.Select(a => a.Aera));
 		Assert.Equal("_P*A+B", general.Area[1].Equation);
 		Assert.Equal(-4.63586, general.Area[1].ConstA);
-		Assert.Equal("河川工事", Constant.Construction.Single().Name);
+		Assert.Equal("河川工事", Constant.Construction.Single(c => c.Sisin == "20000").Name);
 		Assert.Equal(2, Constant.Area.Count);
 		Assert.Contains(Constant.AreaPrice, a => a.t == 25 && a.Code == 2 && a.Price == 10000);
 		Assert.Empty(Constant.Licenses);
@@ -39,8 +39,8 @@ public class MasterDataTests
 		{
 			Constant.SetApplicationComDataExpense(cn, "40000");
 
-			Assert.Null(Constant.Expense.Single(e => e.Name == "共通仮設費率分").Area);
-			Assert.Equal(3, Constant.Expense.Single(e => e.Name == "一般管理費率分").Area.Count);
+			Assert.Null(Constant.Expense.Single(e => e.Sisin == "20000" && e.Name == "共通仮設費率分").Area);
+			Assert.Equal(3, Constant.Expense.Single(e => e.Sisin == "20000" && e.Name == "一般管理費率分").Area.Count);
 		}
 		finally
 		{
