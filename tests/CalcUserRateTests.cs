@@ -22,6 +22,15 @@ public class CalcUserRateTests
 		double rate = CalcUserRate.Calc("_P ＊ A ＋ B", -4.63586, 38.53, 1000000);
 
 		Assert.Equal(6 * -4.63586 + 38.53, rate, 10);
+		// Full-width constants are the constants too: Ａ＋Ｂ.
+		Assert.Equal(5, CalcUserRate.Calc("Ａ＋Ｂ", 2, 3, 100), 10);
+	}
+
+	// A log marker after a power takes the operand behind it as the exponent: "P^_A" is log10(P^A).
+	[Fact]
+	public void CalcTakesTheOperandAfterALogMarkerAsTheExponent()
+	{
+		Assert.Equal(100, CalcUserRate.Calc("P^_A", 100, 0, 10), 10);
 	}
 
 	// A run of digits is one number token, so "10*_100" is 10 × log10(100).

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using nsDbAdoAccess;
 using Xunit;
 
@@ -57,6 +58,14 @@ public class DbAdoAccessTests
 			db.ChangeMdbPath("");
 			Assert.Equal(1, db.m_cnn.State);
 			Assert.Equal(0, new DbAdoAccess().m_cnn.State);
+			db.ConnectionClose();
+
+			// One made without connecting is connected once ChangeMdbPath has opened a file (a busy report
+			// would show its message box, which nobody closes here).
+			db = new DbAdoAccess(false);
+			db.ChangeMdbPath(other);
+			Task<bool> connected = Task.Run(() => db.IsConnect());
+			Assert.True(connected.Wait(10000) && connected.Result);
 		}
 		finally
 		{

@@ -201,10 +201,58 @@ public class EstimateCalcTests
 		Assert.Equal(6470340, ed.工場製作純工事費(0));
 		Assert.Equal(1810465, ed.工場管理費(0));
 		Assert.Equal(8280805, ed.工場原価(0));
+		Assert.Equal(8280805, ed.工場製作.Child[0].金額);
 		Assert.Equal(128376000, ed.工事原価(0));
 		Assert.Equal(18623195, ed.一般管理費(0));
 		Assert.Equal(155280000, ed.工事価格(0));
 		Assert.Equal(170808000, ed.請負工事費(0));
+	}
+
+	// Disposal (産業廃棄物) beyond 3% of the direct cost and the loaned machines' value is taken off the common
+	// temporary base; the item after an execution price adds no disposal of its own.
+	[Fact]
+	public void DisposalBeyondThreePercentIsTakenOffTheCommonTemporaryBase()
+	{
+		var cn = MasterDb.OpenAndLoad();
+		var ed = new ZalvozoData(0, null);
+		EsconNode work = ed.直接工事.Child[0].AppendChild(new Assortment(ed, "工種"));
+		work.数量 = 1;
+		EsconNode execution = work.AppendChild(new PriceExecution { 数量 = 1 });
+		execution.AppendChild(DBData.GetPriceData(cn, "ZA", "01", "01", "0001", 1, 1, 100, ed.鏡.設計区分, false, 2)).単価区分 = e単価区分.産業廃棄物;
+		work.AppendChild(new Others("雑") { 単価 = 1000, 数量 = 1 });
+		work.AppendChild(DBData.GetPriceData(cn, "RM", "01", "01", "0001", 1, 1, 10, ed.鏡.設計区分, false, 2));
+		ed.共通仮設.Child[0].FindChild("無償貸付機械等評価額").AppendChild(DBData.GetPriceData(cn, "KK", "01", "01", "0001", 1, 1, 100, ed.鏡.設計区分, false, 2));
+		cn.Close();
+
+		ed.doCalc();
+
+		// 直接工事費 1,840,000 + 251,000 = 2,091,000; loaned machines 987,000; disposal 1,840,000 capped at
+		// 3% of 3,078,000 = 92,340: the base is 2,091,000 + 987,000 - 1,840,000 + 92,340 = 1,330,340
+		Assert.Equal(2091000, ed.直接工事費(0));
+		Assert.Equal(1330340, ed.共通仮設.Child[0].FindChild("共通仮設費率分").単価);
+	}
+
+	// An agreed design (個別) takes the user's cost of the image-up line, also outside the urban region.
+	[Fact]
+	public void AgreedDesignTakesTheUserCostOfTheImageUpLine()
+	{
+		var cn = MasterDb.OpenAndLoad();
+		EsconNode concrete;
+		var ed = Estimate(cn, 鏡 => { 鏡.イメージアップ計上 = eイメージアップ.国土交通省; 鏡.地域補正 = e地域補正.地方部_交通影響無し; }, out concrete);
+		cn.Close();
+		var imageUp = new Ratio("ｲﾒｰｼﾞｱｯﾌﾟ経費率分");
+		imageUp.RatioTargetList.Add(new RatioTarget("直接工事費", "+"));
+		imageUp.RateMethodList.Add(new RateMethod(2, 0, 0, "", 999999999999));
+		ed.共通仮設.Child[0].AppendChild(imageUp);
+		ed.doCalc();
+		Assert.Equal(1845020, imageUp.金額);
+		ed.CreateMutualData();
+		ed.鏡.設計区分 = e設計区分.合意;
+		imageUp.UserCost = 1500000;
+
+		ed.doCalc();
+
+		Assert.Equal(1500000, imageUp.金額);
 	}
 
 	// A private-sector estimate: direct work plus 経費, less the discount, with the 工事価格 rounding

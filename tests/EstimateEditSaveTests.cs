@@ -100,6 +100,13 @@ public class EstimateEditSaveTests
 		Assert.True(ed.FindUserPriceList(material));
 		Assert.False(ed.FindUserPriceList("UK", "00", "00", "10005"));
 		Assert.True(ed.FindUserPriceList("UK", "00", "00", "10005", new List<EsconNode> { new PriceBase("", "", "UK", "00", "00", "10005") }));
+
+		// A copy takes the original column's 規格, not the current one.
+		material.Original.規格 = "SS330";
+		var copy = new PriceBase("", "", "UK", "00", "00", "10009");
+		copy.Copy(material);
+		Assert.Equal("SS400", copy.規格);
+		Assert.Equal("SS330", copy.Original.規格);
 	}
 
 	[Fact]
@@ -135,6 +142,20 @@ public class EstimateEditSaveTests
 				Assert.Equal("河川護岸工事(2)", loaded.鏡.工事名称[0]);
 				Assert.Equal(tree, Tree(loaded));
 			}
+
+			// A file whose rounding part lacks the basic price places takes the defaults 3 and 2.
+			var xml = new XmlDocument();
+			xml.Load(full);
+			foreach (XmlNode place in xml.SelectNodes("//丸め2/基本単価_数量 | //丸め2/基本単価_単価"))
+				place.ParentNode.RemoveChild(place);
+			xml.Save(full);
+			var older = new ZalvozoData(full);
+			Assert.Equal(new[] { 3, 2 }, new[] { older.鏡.基本単価_数量, older.鏡.基本単価_単価 });
+
+			// A wizard entry comes back with its name.
+			var wizard = new MachWizContent { MachWiz大 = "KK", 名称 = "バックホウ" };
+			var read = new MachWizContent(wizard.CreateXMLNode(opened), Application.ProductVersion);
+			Assert.Equal("バックホウ", read.名称);
 
 			// The clone has the same tree in nodes of its own.
 			ZalvozoData copy = opened.Clone();

@@ -85,6 +85,12 @@ public class MasterDataTests
 			Assert.True(pb.変更追加);
 			Assert.Equal("8時間当たり", pb.Comment);
 			Assert.Null(DBData.GetPriceData(cn, "XX", "01", "01", "0001", 1, 1, 0, e設計区分.通常, false, 3));
+
+			// A field read as a whole number may hold a decimal text such as "3.00".
+			var reader = new OleDbDataReaderEx("SELECT '3.00' AS 数量", cn);
+			reader.Read();
+			Assert.Equal(3, reader.GetInt("数量"));
+			reader.Close();
 		}
 		finally
 		{

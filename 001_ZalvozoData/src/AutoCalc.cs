@@ -67,11 +67,17 @@ namespace Zalvozo.Data
     , string large2, string middle2, string little2, string consecutive2, int 単価番号, int 労務, out EsconNodeList ret, int numDigit)
   {
    OleDbConnection cn = new OleDbConnection(connectionString);
-   // The connection is opened and closed here. If Calc throws, Close is skipped.
+   // The connection is opened and closed here, also when Calc throws.
    cn.Open();
-   this.Calc(cn, large1, middle1, little1, consecutive1
-    , large2, middle2, little2, consecutive2, 単価番号, 労務, out ret, numDigit);
-   cn.Close();
+   try
+   {
+    this.Calc(cn, large1, middle1, little1, consecutive1
+     , large2, middle2, little2, consecutive2, 単価番号, 労務, out ret, numDigit);
+   }
+   finally
+   {
+    cn.Close();
+   }
    return true;
   }
   private string CreateSQL(string large1, string middle1, string little1, string consecutive1

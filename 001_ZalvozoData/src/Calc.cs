@@ -318,7 +318,8 @@ namespace Zalvozo.Data
 							{
 								if (鏡.設計区分 == e設計区分.合意)
 									CalcRatio合意(n, ed, 鏡, 0 , reviseRate, dUserRate, RateNodePrice, dTotal,合意比率);
-								CalcRatio((Ratio)n, RateNodePrice, dTotal, 0 , reviseRate, dUserRate, 鏡);
+								else
+									CalcRatio((Ratio)n, RateNodePrice, dTotal, 0 , reviseRate, dUserRate, 鏡);
 							}
 						}
 						else if (鏡.設計区分 == e設計区分.合意)
@@ -763,7 +764,7 @@ namespace Zalvozo.Data
 				{
 					if (ed.鏡.設計区分 == e設計区分.合意 && ed.工事価格(1) != 0)
 						合意比率 = ed.鏡.合意金額 / ed.工事価格(1);
-					if (ed.鏡.設計区分 == e設計区分.合意変更 && ed.工事価格(2) != 0)
+					if (ed.鏡.設計区分 == e設計区分.合意変更 && ed.工事価格(1) != 0)
 						合意比率 = ed.鏡.合意金額 / ed.工事価格(1);
 				}
 			}
@@ -1724,7 +1725,7 @@ namespace Zalvozo.Data
 				//仮のOthers削除
 				for (int i = 0; i < ed.一般管理.Child[0].Child.Count; i++)
 				{
-					if (ed.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Others)
+					if (ed.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Others)
 					{
 						for (int j = 0; j < ed.一般管理.Child[0].Child.Count; j++)
 						{
@@ -2205,7 +2206,7 @@ namespace Zalvozo.Data
 			// Both overheads are added on top of the fabrication total.
 			ed.工場製作.Child[0].合計 = ed.工場製作.Child[0].合計 + ed.工場製作.間接労務費.合計 + ed.工場製作.工場管理費.合計;
 			ed.工場製作.Child[0].数量 = 1;
-			ed.工場製作.Child[0].金額 = ed.工場製作.合計;
+			ed.工場製作.Child[0].金額 = ed.工場製作.Child[0].合計;
 			ed.工場製作.合計 = ed.工場製作.Child[0].合計;
 			ed.工場製作.数量 = 1;
 			ed.工場製作.金額 = ed.工場製作.合計;
@@ -2494,6 +2495,7 @@ namespace Zalvozo.Data
 					pw.TotalFactoryPaint += n.塗装.金額;
 					//処分費合計
 					pw.Total処分費 += pw.処分費;
+					pw.処分費 = 0;
 				}
 			}
 
@@ -4597,7 +4599,7 @@ namespace Zalvozo.Data
 			foreach (EsconNode n in node.Child)
 			{
 				if (n.名称 == "支給品費" ||
-					n.名称 == "無償貸付機械評価額" ||
+					n.名称 == "無償貸付機械等評価額" ||
 					n.名称 == "事業損失防止施設費")
 				{
 					ret += n.金額;

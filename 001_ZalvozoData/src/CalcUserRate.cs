@@ -179,7 +179,7 @@ namespace Zalvozo.Data
 							break;
 						case "^":
 						case "＾":
-							nValue = Math.Log10(Math.Pow(nValue, GetNumeric(equation[pos], constA, constB, value)));
+							nValue = Math.Log10(Math.Pow(nValue, GetNumeric(equation[pos + 1], constA, constB, value)));
 							break;
 						case "":
 							nValue = Math.Log10(GetNumeric(equation[pos + 1], constA, constB, value));
@@ -207,12 +207,12 @@ namespace Zalvozo.Data
 		}
 		private static double GetNumeric(string s, double constA, double constB, double value)
 		{
-			if ("A" == s)
+			if ("A" == s || "Ａ" == s)
 				return constA;
-			else if ("B" == s)
+			else if ("B" == s || "Ｂ" == s)
 				return constB;
-			// Any token other than "A" is handled here, so "B" returns constB and "P", full-width
-			// letters or anything else return value.
+			// "A" and "B", half- or full-width, return the constants; "P" or anything else
+			// returns value.
 			return value;
 		}
 	}

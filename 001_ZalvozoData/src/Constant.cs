@@ -183,9 +183,10 @@ namespace Zalvozo.Data
             var command = new OleDbCommand("SELECT * FROM MST_労務名称 ORDER BY 労務コード", cn);
             // If the labour table cannot be read, the six built-in labour names with codes 1 to 6
             // are used instead, so this list is never left empty.
+            OleDbDataReader reader = null;
             try
             {
-                var reader = command.ExecuteReader();
+                reader = command.ExecuteReader();
 
                 //リストに追加
                 while (reader.Read())
@@ -194,6 +195,8 @@ namespace Zalvozo.Data
             }
             catch
             {
+                if (reader != null)
+                    reader.Close();
                 // Clears rows that may have been added before the failure so the fallback list is
                 // not mixed with partial data.
                 LaborName.Clear();

@@ -409,10 +409,9 @@ namespace Zalvozo.Data
             this.内訳書_単価 = Convert.ToInt32(xn2.SelectSingleNode("内訳書_単価").InnerText);
             this.施工単価_数量 = Convert.ToInt32(xn2.SelectSingleNode("施工単価_数量").InnerText);
             this.施工単価_単価 = Convert.ToInt32(xn2.SelectSingleNode("施工単価_単価").InnerText);
-            // No fallback is given here, so when the element is missing the value is whatever
-            // GetValueInt returns, not the constructor's 3 or 2.
-            this.基本単価_数量 = Sogo.Tools.Xml.GetValueInt(xn2, "基本単価_数量");
-            this.基本単価_単価 = Sogo.Tools.Xml.GetValueInt(xn2, "基本単価_単価");
+            // The fallbacks 3 and 2 are the same as the constructor defaults.
+            this.基本単価_数量 = Sogo.Tools.Xml.GetValueInt(xn2, "基本単価_数量", 3);
+            this.基本単価_単価 = Sogo.Tools.Xml.GetValueInt(xn2, "基本単価_単価", 2);
 
             // The fallbacks 2 and 1.0 are the same as the constructor defaults.
             this.ScheduleLevel = Sogo.Tools.Xml.GetValueInt(xn2, "ScheduleLevel", 2);

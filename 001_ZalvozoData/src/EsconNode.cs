@@ -461,7 +461,7 @@ namespace Zalvozo.Data
 			this.合意存在 = src.合意存在;
 
 			// org
-			this.PriceData[ 1 ].規格 = src.規格;
+			this.PriceData[ 1 ].規格 = src.Original.規格;
 			this.Original.割戻 = src.Original.割戻;
 			this.Original.数量 = src.Original.数量;
 			this.Original.単価 = src.Original.単価;

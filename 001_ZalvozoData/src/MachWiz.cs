@@ -28,9 +28,7 @@ namespace Zalvozo.Data
    this.MachWiz大 = Sogo.Tools.Xml.GetValueString(xmlNode, "MachWiz大");
    this.MachWiz中 = Sogo.Tools.Xml.GetValueString(xmlNode, "MachWiz中");
    this.MachWiz小 = Sogo.Tools.Xml.GetValueString(xmlNode, "MachWiz小");
-   // This reads the name from the "名称小" element, but CreateXMLNode writes it under "名称". A
-   // save/load round trip therefore does not restore 名称.
-   this.名称 = Sogo.Tools.Xml.GetValueString(xmlNode, "名称小");
+   this.名称 = Sogo.Tools.Xml.GetValueString(xmlNode, "名称");
    //子供を探索していく
    System.Xml.XmlNode node = xmlNode.SelectSingleNode("MachWizList");
    if (node != null)

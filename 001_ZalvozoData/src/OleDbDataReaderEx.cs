@@ -67,9 +67,9 @@ namespace Zalvozo.Data
 			string data = Reader[ name ].ToString().Trim();
 			if ( SMath.IsNumeric( data ) )
 			{
-				// A numeric value with a fraction or outside the int range makes Convert.ToInt32
-				// round or throw, since only the numeric check is made first.
-				return Convert.ToInt32( data );
+				// A numeric value with a fraction ("2.00") is read as a number and rounded; one
+				// outside the int range throws.
+				return Convert.ToInt32( Convert.ToDouble( data ) );
 			}
 			return 0;
 		}

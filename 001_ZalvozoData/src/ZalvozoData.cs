@@ -821,8 +821,11 @@ namespace Zalvozo.Data {
             w.Formatting = Formatting.Indented;
             // Indented with width 0 puts each element on its own line with no leading spaces.
             w.Indentation = 0;
-            this.Save(w); //Input the XML.
-            w.Close();
+            try {
+                this.Save(w); //Input the XML.
+            } finally {
+                w.Close();
+            }
         }
 
         /// <summary>
@@ -834,8 +837,11 @@ namespace Zalvozo.Data {
             XmlTextWriter w = new XmlTextWriter(fileName, Encoding.GetEncoding("Shift_Jis"));
             w.Formatting = Formatting.Indented;
             w.Indentation = 0;
-            this.Save(w); //Input the XML.
-            w.Close();
+            try {
+                this.Save(w); //Input the XML.
+            } finally {
+                w.Close();
+            }
         }
 
         /// <summary>
@@ -1475,6 +1481,9 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <returns></returns>
         public double 一般管理率部分単価() {
+            if (鏡.民間) {
+                return 0;
+            }
             double pricectg = 0;
             double assortCountc = 0;
             for (int i = 0; i < this.一般管理.Child[0].Child.Count; i++) {
@@ -1632,7 +1641,7 @@ namespace Zalvozo.Data {
         /// </summary>
         public double 消費税比率2 {
             get {
-                if (工事価格(1) != 0) {
+                if (消費税(1) != 0) {
                     return (消費税(2) / 消費税(1));
                 }
                 return 0;

@@ -136,10 +136,12 @@ namespace nsDbAdoAccess
 				m_cnn.Mode = ConnectModeEnum.adModeShareExclusive;
 				m_cnn.Open("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + dbpath, null, null, 0);
 				m_cnn.CursorLocation = ADODB.CursorLocationEnum.adUseClient;
+				m_IsConnect = true;
 			}
 			catch (Exception e)
 			{
-				// Unlike MdbConnection, this leaves m_IsConnect unchanged on failure.
+				// As in MdbConnection, a failed open leaves the flag false.
+				m_IsConnect = false;
 				MessageBox.Show(e.Message);
 			}
 		}
