@@ -471,9 +471,9 @@ namespace Zalvozo.Data
 		/// <param name="Node">計算するノード</param>
 		/// <param name="appendPrice">追加金額</param>
 		/// <param name="ratioAssortment">率計算の対象(分類、共通仮設、現場管理、一般管理)</param>
-		/// <param name="exception">収集から外す項目名</param>
+		/// <param name="excludedNames">収集から外す項目名</param>
 		/// <returns>金額</returns>
-		private static double CalcRatioP(Ratio RatioNode, EsconNode Node, double appendPrice, AssortmentType ratioAssortment, params string[] exception)
+		private static double CalcRatioP(Ratio RatioNode, EsconNode Node, double appendPrice, AssortmentType ratioAssortment, params string[] excludedNames)
 		{
 			// Starts from appendPrice and adds each rate target found under Node by name. Excluded
 			// names and missing nodes are skipped.
@@ -482,18 +482,18 @@ namespace Zalvozo.Data
 			// 掛け率計算対象項目を検索し、金額を加算して行く
 			foreach (RatioTarget rt in RatioNode.RatioTargetList)
 			{
-				bool isException = false;
+				bool isExcluded = false;
 
-				foreach (string e in exception)
+				foreach (string e in excludedNames)
 				{
 					if (e == rt.名称)
 					{
-						isException = true;
+						isExcluded = true;
 						break;
 					}
 				}
 
-				if (!isException)
+				if (!isExcluded)
 				{
 					EsconNode node = Node.Child.Find(rt.名称);
 
@@ -803,9 +803,9 @@ namespace Zalvozo.Data
 			PriceRoundDataList roundList = CreateRound2(ed.鏡);
 
 			//処分費
-			double prime_cost;
+			double 処分費;
 			//処分費切捨て調整
-			List<double> prime_trim = new List<double>();
+			List<double> 処分費合算 = new List<double>();
 
 			//直接工事費
 			ed.直接工事.処分費 = 0;
@@ -863,16 +863,16 @@ namespace Zalvozo.Data
 			}
 
 			//共通仮設費
-			PriceCommonTemporary(ed, ed.鏡.丸め, roundList, out prime_cost, out prime_trim, 合意比率);
+			PriceCommonTemporary(ed, ed.鏡.丸め, roundList, out 処分費, out 処分費合算, 合意比率);
 
 			//現場管理
-			PriceFieldUpkeep(ed, ed.鏡.丸め, roundList, prime_cost, prime_trim, 合意比率);
+			PriceFieldUpkeep(ed, ed.鏡.丸め, roundList, 処分費, 処分費合算, 合意比率);
 
 			//工場製作
-			PriceFactory(ed, ed.鏡.丸め, roundList, prime_cost, prime_trim,合意比率);
+			PriceFactory(ed, ed.鏡.丸め, roundList, 処分費, 処分費合算,合意比率);
 
 			//一般管理
-			PriceGeneralUpkeep(ed, ed.鏡.丸め, roundList, prime_cost, prime_trim, 合意比率);
+			PriceGeneralUpkeep(ed, ed.鏡.丸め, roundList, 処分費, 処分費合算, 合意比率);
 
 			// Direct works are recomputed after the indirect costs, because the intermediate
 			// passes reset Child[0].合計 with different rate-target filters.
@@ -904,7 +904,7 @@ namespace Zalvozo.Data
 			工事価格丸め(ed);
 
 			//請負工事費算出前にいったん通常か合算にする
-			e設計区分 t積算区分 = ed.鏡.設計区分;
+			e設計区分 t設計区分 = ed.鏡.設計区分;
 			// 請負工事費 is read with the combined design temporarily treated as normal, then the
 			// original design type is restored.
 			if (ed.鏡.設計区分 == e設計区分.合算)
@@ -913,7 +913,7 @@ namespace Zalvozo.Data
 			}
 			//請負工事費
 			ed.鏡.請負工事費 = ed.請負工事費(0);
-			ed.鏡.設計区分 = t積算区分;
+			ed.鏡.設計区分 = t設計区分;
 
 			//ワーク量をセット
 			WorkVolume(ed.直接工事, ed.鏡.分類計算方法);
@@ -1008,7 +1008,7 @@ namespace Zalvozo.Data
 		/// Partial recalculation for one edited node. It refreshes only the execution-budget
 		/// outside prices.
 		/// </summary>
-		public static bool doCalc(ZalvozoData ed, ePriceMode priceMode, EsconNode clacNode, Trial.Revise Revise, bool thread)
+		public static bool doCalc(ZalvozoData ed, ePriceMode priceMode, EsconNode calcNode, Trial.Revise Revise, bool thread)
 		{
 			CalcFlag = true;
 			PriceMode = priceMode;
@@ -1041,23 +1041,23 @@ namespace Zalvozo.Data
 			{
 				//直接工事費
 				ed.直接工事.Child[0].合計 = 0;
-				PriceOutside(ed.直接工事, clacNode, false);
+				PriceOutside(ed.直接工事, calcNode, false);
 
 				ed.共通仮設.Child[0].単価 = 0;
 				ed.共通仮設.Child[0].数量 = 1;
-				PriceOutside(ed.共通仮設, clacNode, false);
+				PriceOutside(ed.共通仮設, calcNode, false);
 
 				//現場管理
-				PriceOutside(ed.現場管理, clacNode, false);
+				PriceOutside(ed.現場管理, calcNode, false);
 
 				//一般管理
-				PriceOutside(ed.一般管理, clacNode, false);
+				PriceOutside(ed.一般管理, calcNode, false);
 			}
 			else
 			{
 				//直接工事費
 				ed.直接工事.Child[0].合計 = 0;
-				PriceOutside(ed.直接工事, clacNode, false);
+				PriceOutside(ed.直接工事, calcNode, false);
 			}
 
 			CalcFlag = false;
@@ -1309,7 +1309,7 @@ namespace Zalvozo.Data
 				ed.鏡.設計区分 = e設計区分.合算;
 
 				//仮の共通仮設費を工種に足し込む
-				double tmpTotal_counm = ed.共通仮設.Child[0].Child.Find("共通仮設費率分").数量;
+				double temp共通仮設率 = ed.共通仮設.Child[0].Child.Find("共通仮設費率分").数量;
 				ed.共通仮設.Child[0].単価 = 0;
 				ed.共通仮設.Child[0].数量 = 0;
 
@@ -1319,7 +1319,7 @@ namespace Zalvozo.Data
 				{
 					if (ed.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Assortment)
 					{
-						CalcRatio(ed.共通仮設.Child[0].Child[i], ed, ed.鏡, 処分費合算[jj], 共通_local, 1, CalcRes.eReviseType.Price, null, AssortmentType.CommonTemporary, tmpTotal_counm, 処分費, 合意比率);
+						CalcRatio(ed.共通仮設.Child[0].Child[i], ed, ed.鏡, 処分費合算[jj], 共通_local, 1, CalcRes.eReviseType.Price, null, AssortmentType.CommonTemporary, temp共通仮設率, 処分費, 合意比率);
 						ed.共通仮設.Child[0].Child[i].金額 = ed.共通仮設.Child[0].Child[i].単価;
 						ed.共通仮設.Child[0].単価 += ed.共通仮設.Child[0].Child[i].単価;
 						ed.共通仮設.Child[0].合計 = ed.共通仮設.Child[0].単価;
@@ -1543,7 +1543,7 @@ namespace Zalvozo.Data
 				ed.鏡.設計区分 = e設計区分.合算;
 
 				//仮の現場管理費を工種に足し込む
-				double temp現場管理 = ed.現場管理.Child[0].Child.Find("現場管理費率分").数量;
+				double temp現場管理率 = ed.現場管理.Child[0].Child.Find("現場管理費率分").数量;
 				ed.現場管理.Child[0].単価 = 0;
 				ed.現場管理.Child[0].数量 = 0;
 				//工種ごとに計算して、工種を足し込む
@@ -1552,14 +1552,14 @@ namespace Zalvozo.Data
 				{
 					if (ed.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Assortment)
 					{
-						double local = 0;
+						double 共通仮設処分費 = 0;
 						// The preparation disposal of a work type is removed only when that work
 						// type has any disposal cost.
 						if (処分費合算[jj] != 0)
 						{
-							local = ed.共通仮設.Child[0].Child[jj + 1].処分費;
+							共通仮設処分費 = ed.共通仮設.Child[0].Child[jj + 1].処分費;
 						}
-						CalcRatio(ed.現場管理.Child[0].Child[i], ed, ed.鏡, (処分費合算[jj] - local) - SMath.ToRoundDown(ed.直接工事.Child[0].Child[jj].特殊.合計 / 2, 0), 現場_local, 1, CalcRes.eReviseType.Price, null, AssortmentType.FieldUpkeep, temp現場管理, 0, 合意比率);
+						CalcRatio(ed.現場管理.Child[0].Child[i], ed, ed.鏡, (処分費合算[jj] - 共通仮設処分費) - SMath.ToRoundDown(ed.直接工事.Child[0].Child[jj].特殊.合計 / 2, 0), 現場_local, 1, CalcRes.eReviseType.Price, null, AssortmentType.FieldUpkeep, temp現場管理率, 0, 合意比率);
 						ed.現場管理.Child[0].Child[i].金額 = ed.現場管理.Child[0].Child[i].単価;
 						ed.現場管理.Child[0].単価 += ed.現場管理.Child[0].Child[i].単価;
 						ed.現場管理.Child[0].合計 = ed.現場管理.Child[0].単価;
@@ -1749,7 +1749,7 @@ namespace Zalvozo.Data
 				ed.鏡.設計区分 = e設計区分.合算;
 
 				//仮の一般管理費を工種に足し込む
-				double tempRetsu = ed.一般管理.Child[0].Child.Find("一般管理費率分").数量;
+				double temp一般管理率 = ed.一般管理.Child[0].Child.Find("一般管理費率分").数量;
 				ed.一般管理.Child[0].単価 = 0;
 				ed.一般管理.Child[0].数量 = 0;
 				//工種ごとに計算して、工種を足し込む
@@ -1758,12 +1758,12 @@ namespace Zalvozo.Data
 				{
 					if (ed.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Assortment)
 					{
-						double local = 0;
+						double 共通仮設処分費 = 0;
 						if (処分費合算[jj] != 0)
 						{
-							local = ed.共通仮設.Child[0].Child[jj + 1].処分費;
+							共通仮設処分費 = ed.共通仮設.Child[0].Child[jj + 1].処分費;
 						}
-						CalcRatio(ed.一般管理.Child[0].Child[i], ed, ed.鏡, (処分費合算[jj] - local), 0, ed.鏡.前払金, CalcRes.eReviseType.Price, null, AssortmentType.GeneralUpkeep, tempRetsu, 0, 合意比率);
+						CalcRatio(ed.一般管理.Child[0].Child[i], ed, ed.鏡, (処分費合算[jj] - 共通仮設処分費), 0, ed.鏡.前払金, CalcRes.eReviseType.Price, null, AssortmentType.GeneralUpkeep, temp一般管理率, 0, 合意比率);
 						ed.一般管理.Child[0].Child[i].金額 = ed.一般管理.Child[0].Child[i].単価;
 						ed.一般管理.Child[0].単価 += ed.一般管理.Child[0].Child[i].単価;
 						ed.一般管理.Child[0].合計 = ed.一般管理.Child[0].単価;
@@ -2009,7 +2009,7 @@ namespace Zalvozo.Data
 			//労務対象金額
 			double roumAmount = ed.工場製作.Child[0].労務.合計;
 			//表面処理費総額
-			double Sum_Pain = ed.工場製作.Child[0].塗装.合計;
+			double Sum_Paint = ed.工場製作.Child[0].塗装.合計;
 
 			double rate = 0;
 			// The digit position is derived from the length of 位置. Example: 1000 has 4 digits,
@@ -2109,7 +2109,7 @@ namespace Zalvozo.Data
 			}
 
 			//工場管理費の算出対象を算出
-			roumAmount = ed.工場製作.Child[0].合計 + ed.工場製作.間接労務費.合計 - Sum_Pain;
+			roumAmount = ed.工場製作.Child[0].合計 + ed.工場製作.間接労務費.合計 - Sum_Paint;
 
 			//工場管理費
 			ed.工場製作.工場管理費.数量 = ed.鏡.工場管理費率;
@@ -2575,14 +2575,14 @@ namespace Zalvozo.Data
 		/// </summary>
 		private static bool PriceCost(EsconNode node, CalcPriceOption cpo, PriceWork pw)
 		{
-			double dOriginalPriceTotal = 0;
+			double dOriginalUnitPrice = 0;
 
 			//原価計算
 			if (cpo.設計区分 == e設計区分.合意)
 			{
 				// 合意の場合
-				dOriginalPriceTotal = pw.CurrentPriceTotal / node.割戻;
-				node.単価 = dOriginalPriceTotal;
+				dOriginalUnitPrice = pw.CurrentPriceTotal / node.割戻;
+				node.単価 = dOriginalUnitPrice;
 
 				if (cpo.合意方式 == e合意方式.個別)
 				{
@@ -2590,9 +2590,9 @@ namespace Zalvozo.Data
 					if (!node.IsParentUserCost() && node.UserCost != 0)
 					{
 						node.単価 = node.UserCost;
-						if (dOriginalPriceTotal != node.単価)
+						if (dOriginalUnitPrice != node.単価)
 						{
-							ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+							ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 						}
 					}
 				}
@@ -2608,9 +2608,9 @@ namespace Zalvozo.Data
 								// price. The subtotals are then rescaled so that they stay in
 								// proportion.
 								node.単価 = (pw.CurrentPriceTotal / node.割戻) * cpo.合意比率;
-								if (dOriginalPriceTotal != node.単価)
+								if (dOriginalUnitPrice != node.単価)
 								{
-									ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+									ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 								}
 							}
 							else if (分類数量入力 == e分類計算.代価扱い1)
@@ -2618,15 +2618,15 @@ namespace Zalvozo.Data
 								if (node.単位 != "式")
 								{
 									node.単価 = (pw.CurrentPriceTotal / node.割戻) * cpo.合意比率;
-									if (dOriginalPriceTotal != node.単価)
+									if (dOriginalUnitPrice != node.単価)
 									{
-										ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+										ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 									}
 								}
 								else
 								{
 									//復元
-									ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._ZERO);
+									ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._ZERO);
 								}
 							}
 						}
@@ -2643,7 +2643,7 @@ namespace Zalvozo.Data
 			}
 			else if (cpo.設計区分 == e設計区分.合意変更)
 			{
-				dOriginalPriceTotal = pw.CurrentPriceTotal / node.割戻;
+				dOriginalUnitPrice = pw.CurrentPriceTotal / node.割戻;
 
 				switch (node.合意計算)
 				{
@@ -2654,9 +2654,9 @@ namespace Zalvozo.Data
 							// 下層に単価が入力されている場合は、下層を優先する
 							if (!node.IsParentUserCost() && node.UserCost != 0)
 							{
-								if (dOriginalPriceTotal != node.単価)
+								if (dOriginalUnitPrice != node.単価)
 								{
-									ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+									ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 								}
 							}
 						}
@@ -2668,24 +2668,24 @@ namespace Zalvozo.Data
 								{
 									if (分類数量入力 == e分類計算.代価扱い2)
 									{
-										if (dOriginalPriceTotal != node.単価)
+										if (dOriginalUnitPrice != node.単価)
 										{
-											ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+											ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 										}
 									}
 									else if (分類数量入力 == e分類計算.代価扱い1)
 									{
 										if (node.単位 != "式")
 										{
-											if (dOriginalPriceTotal != node.単価)
+											if (dOriginalUnitPrice != node.単価)
 											{
-												ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+												ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 											}
 										}
 										else
 										{
 											//復元
-											ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._ZERO);
+											ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._ZERO);
 										}
 									}
 								}
@@ -2699,9 +2699,9 @@ namespace Zalvozo.Data
 							// 下層に単価が入力されている場合は、下層を優先する
 							if (!node.IsParentUserCost() && node.UserCost != 0)
 							{
-								if (dOriginalPriceTotal != node.単価)
+								if (dOriginalUnitPrice != node.単価)
 								{
-									ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+									ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 								}
 							}
 						}
@@ -2713,24 +2713,24 @@ namespace Zalvozo.Data
 								{
 									if (分類数量入力 == e分類計算.代価扱い2)
 									{
-										if (dOriginalPriceTotal != node.単価)
+										if (dOriginalUnitPrice != node.単価)
 										{
-											ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+											ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 										}
 									}
 									else if (分類数量入力 == e分類計算.代価扱い1)
 									{
 										if (node.単位 != "式")
 										{
-											if (dOriginalPriceTotal != node.単価)
+											if (dOriginalUnitPrice != node.単価)
 											{
-												ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+												ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 											}
 										}
 										else
 										{
 											//復元
-											ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._ZERO);
+											ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._ZERO);
 										}
 									}
 								}
@@ -2746,9 +2746,9 @@ namespace Zalvozo.Data
 						{
 							node.単価 = (pw.CurrentPriceTotal / node.割戻) * cpo.合意比率;
 						}
-						if (dOriginalPriceTotal != node.単価)
+						if (dOriginalUnitPrice != node.単価)
 						{
-							ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+							ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 						}
 						break;
 					case e合意計算.種別比率:
@@ -2775,13 +2775,13 @@ namespace Zalvozo.Data
 						{
 							node.単価 = (pw.CurrentPriceTotal / node.割戻) * cpo.合意比率;
 						}
-						if (dOriginalPriceTotal != node.単価)
+						if (dOriginalUnitPrice != node.単価)
 						{
-							ReCalc処分費(node, cpo, pw, dOriginalPriceTotal, (int)etypeResetZero._通常);
+							ReCalc処分費(node, cpo, pw, dOriginalUnitPrice, (int)etypeResetZero._通常);
 						}
 						break;
 				}
-				node.元単価 = dOriginalPriceTotal;
+				node.元単価 = dOriginalUnitPrice;
 			}
 			else
 			{
@@ -4015,22 +4015,22 @@ namespace Zalvozo.Data
 						break;
 					//日作業合計
 					case 3:
-						double WeeklyAverageAll = 0;
+						double 作業日数合計 = 0;
 						for (int i = 0; i < en.Child.Count; i++)
 						{
-							WeeklyAverageAll = WeeklyAverageAll + en.Child[i].WorkVolume.作業日数;
+							作業日数合計 = 作業日数合計 + en.Child[i].WorkVolume.作業日数;
 						}
 						//点算の場合は割戻を折る
 						if (!bPoint)
 						{
 							// Except for lump-sum style, the summed child days are per divisor
 							// unit.
-							WeeklyAverageAll = WeeklyAverageAll / en.割戻;
-							en.WorkVolume.割戻作業日数 = SMath.ToHalfAdjust(WeeklyAverageAll, 1);
+							作業日数合計 = 作業日数合計 / en.割戻;
+							en.WorkVolume.割戻作業日数 = SMath.ToHalfAdjust(作業日数合計, 1);
 						}
 						else
 						{
-							en.WorkVolume.割戻作業日数 = SMath.ToHalfAdjust(WeeklyAverageAll, 1);
+							en.WorkVolume.割戻作業日数 = SMath.ToHalfAdjust(作業日数合計, 1);
 						}
 						break;
 					//数量×数値
@@ -4047,12 +4047,12 @@ namespace Zalvozo.Data
 						break;
 					//日作業量合計
 					case 5:
-						double WeeklyAverageAll_ = 0;
+						double 日作業量合計 = 0;
 						for (int i = 0; i < en.Child.Count; i++)
 						{
-							WeeklyAverageAll_ = WeeklyAverageAll_ + en.Child[i].WorkVolume.日作業量_;
+							日作業量合計 = 日作業量合計 + en.Child[i].WorkVolume.日作業量_;
 						}
-						en.WorkVolume.割戻作業日数 = SMath.ToHalfAdjust(WeeklyAverageAll_, 1);
+						en.WorkVolume.割戻作業日数 = SMath.ToHalfAdjust(日作業量合計, 1);
 						break;
 					//計算しない
 					case 0:

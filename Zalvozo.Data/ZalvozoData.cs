@@ -358,14 +358,14 @@ namespace Zalvozo.Data {
                 for (int index = node.Child.Count - 1; index >= 0; index--) {
                     EsconNode nd = node.Child[index];
                     if (nd.ClassType == EsconCalssType.Assortment) {
-                        this.AppenOthers(this.共通仮設.Child[0], nd.Child);
+                        this.AppendOthers(this.共通仮設.Child[0], nd.Child);
                     }
                 }
             }
             #endregion
         }
 
-        #region AppenOthers
+        #region AppendOthers
 
         /// <summary>
         /// どうしても必要な部分.
@@ -375,7 +375,7 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="baseNode"></param>
         /// <param name="appendNode"></param>
-        private void AppenOthers(EsconNode baseNode, EsconNodeList appendNode) {
+        private void AppendOthers(EsconNode baseNode, EsconNodeList appendNode) {
             // A name is added only when Find by name returns null. Names that already exist, and
             // duplicates inside appendNode, are not added again.
             foreach (EsconNode node in appendNode) {
@@ -1034,21 +1034,21 @@ namespace Zalvozo.Data {
             if (鏡.民間) {
                 return 0;
             }
-            double priectg = 0;
+            double 率部分金額 = 0;
             double assortCountg = 0;
             // Children are scanned in order and the first Ratio item's amount is returned. When
             // there is no ratio, the result is 0.
             for (int i = 0; i < this.共通仮設.Child[0].Child.Count; i++) {
                 if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntg = this.共通仮設.Child[0].Child[i].数量;
-                    priectg = this.共通仮設.Child[0].Child[i].金額;
+                    率部分金額 = this.共通仮設.Child[0].Child[i].金額;
                     break;
                 }
                 if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountg = assortCountg + this.共通仮設.Child[0].Child[i].金額;
                 }
             }
-            return priectg;
+            return 率部分金額;
         }
 
         /// <summary>
@@ -1059,19 +1059,19 @@ namespace Zalvozo.Data {
             if (鏡.民間) {
                 return 0;
             }
-            double pricectg = 0;
+            double 率部分単価 = 0;
             double assortCountc = 0;
             for (int i = 0; i < this.共通仮設.Child[0].Child.Count; i++) {
                 if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntc = this.共通仮設.Child[0].Child[i].数量;
-                    pricectg = this.共通仮設.Child[0].Child[i].単価;
+                    率部分単価 = this.共通仮設.Child[0].Child[i].単価;
                     break;
                 }
                 if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountc = assortCountc + this.共通仮設.Child[0].Child[i].金額;
                 }
             }
-            return pricectg;
+            return 率部分単価;
         }
 
         #endregion
@@ -1221,19 +1221,19 @@ namespace Zalvozo.Data {
             if (鏡.民間) {
                 return 0;
             }
-            double priecg = 0;
+            double 率部分金額 = 0;
             double assortCountg = 0;
             for (int i = 0; i < this.現場管理.Child[0].Child.Count; i++) {
                 if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntg = this.現場管理.Child[0].Child[i].数量;
-                    priecg = this.現場管理.Child[0].Child[i].金額;
+                    率部分金額 = this.現場管理.Child[0].Child[i].金額;
                     break;
                 }
                 if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountg = assortCountg + this.現場管理.Child[0].Child[i].金額;
                 }
             }
-            return priecg;
+            return 率部分金額;
         }
 
         /// <summary>
@@ -1244,19 +1244,19 @@ namespace Zalvozo.Data {
             if (鏡.民間) {
                 return 0;
             }
-            double pricectg = 0;
+            double 率部分単価 = 0;
             double assortCountc = 0;
             for (int i = 0; i < this.現場管理.Child[0].Child.Count; i++) {
                 if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntc = this.現場管理.Child[0].Child[i].数量;
-                    pricectg = this.現場管理.Child[0].Child[i].単価;
+                    率部分単価 = this.現場管理.Child[0].Child[i].単価;
                     break;
                 }
                 if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountc = assortCountc + this.現場管理.Child[0].Child[i].金額;
                 }
             }
-            return pricectg;
+            return 率部分単価;
         }
 
         #endregion
@@ -1461,19 +1461,19 @@ namespace Zalvozo.Data {
             if (鏡.民間) {
                 return 0;
             }
-            double priecg = 0;
+            double 率部分金額 = 0;
             double assortCountg = 0;
             for (int i = 0; i < this.一般管理.Child[0].Child.Count; i++) {
                 if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntg = this.一般管理.Child[0].Child[i].数量;
-                    priecg = this.一般管理.Child[0].Child[i].金額;
+                    率部分金額 = this.一般管理.Child[0].Child[i].金額;
                     break;
                 }
                 if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountg = assortCountg + this.一般管理.Child[0].Child[i].金額;
                 }
             }
-            return priecg;
+            return 率部分金額;
         }
 
         /// <summary>
@@ -1484,19 +1484,19 @@ namespace Zalvozo.Data {
             if (鏡.民間) {
                 return 0;
             }
-            double pricectg = 0;
+            double 率部分単価 = 0;
             double assortCountc = 0;
             for (int i = 0; i < this.一般管理.Child[0].Child.Count; i++) {
                 if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
                     double sntc = this.一般管理.Child[0].Child[i].数量;
-                    pricectg = this.一般管理.Child[0].Child[i].単価;
+                    率部分単価 = this.一般管理.Child[0].Child[i].単価;
                     break;
                 }
                 if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
                     assortCountc = assortCountc + this.一般管理.Child[0].Child[i].金額;
                 }
             }
-            return pricectg;
+            return 率部分単価;
         }
 
         #endregion
@@ -2009,9 +2009,9 @@ namespace Zalvozo.Data {
                 ReplaceNumeric(共通仮設, nodeList, bakNumeric, bakdivideNumeric);
                 ReplaceNumeric(工場製作, nodeList, bakNumeric, bakdivideNumeric);
                 Calc.doCalc(this, priceMode, true);
-                ReplaceNumeric2(直接工事, nodeList, bakNumeric, bakdivideNumeric);
-                ReplaceNumeric2(共通仮設, nodeList, bakNumeric, bakdivideNumeric);
-                ReplaceNumeric2(工場製作, nodeList, bakNumeric, bakdivideNumeric);
+                RestoreNumeric(直接工事, nodeList, bakNumeric, bakdivideNumeric);
+                RestoreNumeric(共通仮設, nodeList, bakNumeric, bakdivideNumeric);
+                RestoreNumeric(工場製作, nodeList, bakNumeric, bakdivideNumeric);
             } else {
                 Calc.doCalc(this, priceMode, true);
             }
@@ -2020,9 +2020,9 @@ namespace Zalvozo.Data {
         /// <summary>
         /// 設計書自動計算(新たなIC計算)
         /// </summary>
-        /// <param name="clacNode"></param>
-        public void doCalc(EsconNode clacNode) {
-            Calc.doCalc(this, Calc.ePriceMode.実行予算, clacNode, (Trial.Revise)null, true);
+        /// <param name="calcNode"></param>
+        public void doCalc(EsconNode calcNode) {
+            Calc.doCalc(this, Calc.ePriceMode.実行予算, calcNode, (Trial.Revise)null, true);
         }
 
         private void ReplaceNumeric(EsconNode node, EsconNodeList sourceList, List<double> sourceNumeric, List<double> sourcedivideNumeric) {
@@ -2043,7 +2043,7 @@ namespace Zalvozo.Data {
             }
         }
 
-        private void ReplaceNumeric2(EsconNode node, EsconNodeList sourceList, List<double> sourceNumeric, List<double> sourcedivideNumeric) {
+        private void RestoreNumeric(EsconNode node, EsconNodeList sourceList, List<double> sourceNumeric, List<double> sourcedivideNumeric) {
             if (node.ClassType != EsconCalssType.Assortment) {
                 return;
             }
@@ -2056,7 +2056,7 @@ namespace Zalvozo.Data {
                 }
             }
             for (int i = 0; i < node.Child.Count; i++) {
-                ReplaceNumeric2(node.Child[i], sourceList, sourceNumeric, sourcedivideNumeric);
+                RestoreNumeric(node.Child[i], sourceList, sourceNumeric, sourcedivideNumeric);
             }
         }
 
@@ -2130,7 +2130,7 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="PriceType">ZalvozoNodeTypeで指定された単価の種類</param>
         /// <returns></returns>
-        public int GetNextUserCode(EsconCalssType PriceType, List<EsconNode> AthersList) {
+        public int GetNextUserCode(EsconCalssType PriceType, List<EsconNode> othersList) {
             // Only base and execution prices have user codes. Other kinds get 0.
             if (PriceType != EsconCalssType.PriceBase && PriceType != EsconCalssType.PriceExecution) { return 0; }
 
@@ -2153,8 +2153,8 @@ namespace Zalvozo.Data {
                     }
                 }
             }
-            if (AthersList != null) {
-                foreach (EsconNode node in AthersList) {
+            if (othersList != null) {
+                foreach (EsconNode node in othersList) {
                     if (node.ClassType == PriceType) {
                         PriceBase price = (PriceBase)node;
                         if (PriceType == EsconCalssType.PriceBase && price.大分類 != "UK") { continue; }
@@ -2185,8 +2185,8 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="Node">中分類、小分類を指定する単価</param>
         /// <returns></returns>
-        public int GetNextUserCode(PriceBase Node, EsconNodeList AthersList) {
-            return GetNextUserCode(Node.大分類, Node.中分類, Node.小分類, AthersList);
+        public int GetNextUserCode(PriceBase Node, EsconNodeList othersList) {
+            return GetNextUserCode(Node.大分類, Node.中分類, Node.小分類, othersList);
         }
 
         /// <summary>
@@ -2207,7 +2207,7 @@ namespace Zalvozo.Data {
         /// <param name="Middle">連番を調べる単価種類の中分類</param>
         /// <param name="Little">連番を調べる単価種類の小分類</param>
         /// <returns></returns>
-        public int GetNextUserCode(string Large, string Middle, string Little, EsconNodeList AthersList) {
+        public int GetNextUserCode(string Large, string Middle, string Little, EsconNodeList othersList) {
             // The same 9999 floor applies here, for any classification triple.
             int retCode = 9999;
             foreach (EsconNode node in this.UserPriceList) {
@@ -2219,9 +2219,9 @@ namespace Zalvozo.Data {
                     retCode = System.Convert.ToInt32(price.連番);
                 }
             }
-            if (AthersList != null) {
+            if (othersList != null) {
                 // Every item in the extra list is cast to PriceBase as it is enumerated.
-                foreach (PriceBase price in AthersList) {
+                foreach (PriceBase price in othersList) {
                     if (price.大分類 != Large) { continue; }
                     if (price.中分類 != Middle) { continue; }
                     if (price.小分類 != Little) { continue; }
@@ -2268,10 +2268,10 @@ namespace Zalvozo.Data {
         /// ユーザー単価リストの中から中分類、小分類、連番号がPriceBaseと同じ単価を探す
         /// </summary>
         /// <param name="priceBase">ユーザー作成単価</param>
-        /// <param name="athersList">条件に加えるユーザー作成単価リスト</param>
+        /// <param name="othersList">条件に加えるユーザー作成単価リスト</param>
         /// <returns></returns>
-        public bool FindUserPriceList(PriceBase priceBase, List<EsconNode> athersList) {
-            return FindUserPriceList(priceBase.大分類, priceBase.中分類, priceBase.小分類, priceBase.連番, athersList);
+        public bool FindUserPriceList(PriceBase priceBase, List<EsconNode> othersList) {
+            return FindUserPriceList(priceBase.大分類, priceBase.中分類, priceBase.小分類, priceBase.連番, othersList);
         }
 
         /// <summary>
@@ -2293,9 +2293,9 @@ namespace Zalvozo.Data {
         /// <param name="middle">中分類</param>
         /// <param name="little">小分類</param>
         /// <param name="consecutive">連番</param>
-        /// <param name="athersList">条件に加えるユーザー作成単価リスト</param>
+        /// <param name="othersList">条件に加えるユーザー作成単価リスト</param>
         /// <returns></returns>
-        public bool FindUserPriceList(string large, string middle, string little, string consecutive, List<EsconNode> athersList) {
+        public bool FindUserPriceList(string large, string middle, string little, string consecutive, List<EsconNode> othersList) {
             // The user list is searched first, then the optional extra list. A null extra list
             // means only the user list is searched.
             foreach (EsconNode node in this.UserPriceList) {
@@ -2306,10 +2306,10 @@ namespace Zalvozo.Data {
                 if (nd.連番 != consecutive) { continue; }
                 return true;
             }
-            if (athersList == null) {
+            if (othersList == null) {
                 return false;
             }
-            foreach (EsconNode node in athersList) {
+            foreach (EsconNode node in othersList) {
                 PriceBase nd = (PriceBase)node;
                 if (nd.大分類 != large) { continue; }
                 if (nd.中分類 != middle) { continue; }
