@@ -19,7 +19,7 @@ namespace Zalvozo.Data
   public bool Calc(OleDbConnection cn, string large1, string middle1, string little1, string consecutive1
     , string large2, string middle2, string little2, string consecutive2, int 単価番号, int 労務, out EsconNodeList ret, int numDigit)
   {
-   OleDbCommand cmd = new OleDbCommand(CreateSQL2(large1, middle1, little1, consecutive1
+   OleDbCommand cmd = new OleDbCommand(CreateCountSQL(large1, middle1, little1, consecutive1
        , large2, middle2, little2, consecutive2), cn);
    AddCodeParameters(cmd, large1, middle1, little1, consecutive1
        , large2, middle2, little2, consecutive2);
@@ -89,7 +89,7 @@ namespace Zalvozo.Data
    str += " ORDER BY 大分類,中分類,小分類,連番";
    return str;
   }
-  private string CreateSQL2(string large1, string middle1, string little1, string consecutive1
+  private string CreateCountSQL(string large1, string middle1, string little1, string consecutive1
     , string large2, string middle2, string little2, string consecutive2)
   {
    string str = "SELECT COUNT(*) FROM " + this.Q_コード("MST_単価") + " WHERE (コード BETWEEN ? AND ?)";

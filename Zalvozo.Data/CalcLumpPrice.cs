@@ -7,20 +7,20 @@ namespace Zalvozo.Data
 		public static void Calc( ZalvozoData ed, List<LumpPriceData> lumpPriceList, List<LumpPriceData> lumpPriceListOut )
 		{
 			// Applies the same percentage table to each of the four cost trees in turn.
-			Cacl( ed.直接工事, lumpPriceList, lumpPriceListOut );
-			Cacl( ed.共通仮設, lumpPriceList, lumpPriceListOut );
-			Cacl( ed.現場管理, lumpPriceList, lumpPriceListOut );
-			Cacl( ed.一般管理, lumpPriceList, lumpPriceListOut );
+			CalcNode( ed.直接工事, lumpPriceList, lumpPriceListOut );
+			CalcNode( ed.共通仮設, lumpPriceList, lumpPriceListOut );
+			CalcNode( ed.現場管理, lumpPriceList, lumpPriceListOut );
+			CalcNode( ed.一般管理, lumpPriceList, lumpPriceListOut );
 		}
 
-		private static void Cacl( EsconNode en, List<LumpPriceData> lumpPriceList, List<LumpPriceData> lumpPriceListOut )
+		private static void CalcNode( EsconNode en, List<LumpPriceData> lumpPriceList, List<LumpPriceData> lumpPriceListOut )
 		{
 			foreach ( EsconNode child in en.Child )
 			{
 				//基本単価以外は下位を再帰的に処理する
 				if ( child.ClassType != EsconCalssType.PriceBase )
 				{
-					Cacl( child, lumpPriceList, lumpPriceListOut );
+					CalcNode( child, lumpPriceList, lumpPriceListOut );
 					continue;
 				}
 

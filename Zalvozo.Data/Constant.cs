@@ -314,15 +314,15 @@ namespace Zalvozo.Data
         /// <summary>
         /// 経費費目情報対象
         /// </summary>
-        private static List<ExpenseItemTarget> SetApplicationComDataExpenseTarget1(OleDbConnection cn, string Sisin, string Construction, string Type)
+        private static List<ExpenseItemTarget> SetApplicationComDataExpenseTarget1(OleDbConnection cn, string 基準番号, string 費目区分, string 経費種別番号)
         {
             // Returns null, not an empty list, when no target rows match, so callers must check
             // for null.
             List<ExpenseItemTarget> ret = null;
             var command = new OleDbCommand("SELECT * FROM DBK_率計算1 WHERE 基準番号     = ? AND 費目区分 = ? AND 経費種別番号 = ?", cn);
-            command.Parameters.AddWithValue("@基準番号", Sisin);
-            command.Parameters.AddWithValue("@費目区分", Construction);
-            command.Parameters.AddWithValue("@経費種別番号", Type);
+            command.Parameters.AddWithValue("@基準番号", 基準番号);
+            command.Parameters.AddWithValue("@費目区分", 費目区分);
+            command.Parameters.AddWithValue("@経費種別番号", 経費種別番号);
             var reader = command.ExecuteReader();
             ExpenseItemTarget et;
             while (reader.Read())
@@ -339,42 +339,42 @@ namespace Zalvozo.Data
         /// <summary>
         /// 経費費目情報地区
         /// </summary>
-        private static List<Rate> SetApplicationComDataExpenseArea(OleDbConnection cn, string Sisin, string Construction, string Type, string koujikou)
+        private static List<Rate> SetApplicationComDataExpenseArea(OleDbConnection cn, string 基準番号, string 費目区分, string 経費種別番号, string koujikou)
         {
             // Returns null when no rate rows match. Rows come in ascending 範囲金額 order, so the list
             // can be scanned as increasing amount bands.
             List<Rate> ret = null;
             var command = new OleDbCommand("SELECT * FROM DBK_率計算2 WHERE 基準番号     = ? AND 費目区分 = ? AND 経費種別番号 = ? AND 工事工種番号 = ? ORDER BY 範囲金額", cn);
-            command.Parameters.AddWithValue("@基準番号", Sisin);
-            command.Parameters.AddWithValue("@費目区分", Construction);
-            command.Parameters.AddWithValue("@経費種別番号", Type);
+            command.Parameters.AddWithValue("@基準番号", 基準番号);
+            command.Parameters.AddWithValue("@費目区分", 費目区分);
+            command.Parameters.AddWithValue("@経費種別番号", 経費種別番号);
             command.Parameters.AddWithValue("@工事工種番号", koujikou);
 
             var reader = command.ExecuteReader();
-            Rate et;
+            Rate rate;
             while (reader.Read())
             {
                 if (ret == null) ret = new List<Rate>();
                 // Non-numeric or empty cells become 0 instead of throwing, unlike the integer
                 // fields in the other loaders.
                 if (SMath.IsNumeric(reader["範囲金額"].ToString().Trim()))
-                    et.Aera = Convert.ToDouble(reader["範囲金額"].ToString().Trim());
+                    rate.Aera = Convert.ToDouble(reader["範囲金額"].ToString().Trim());
                 else
-                    et.Aera = 0;
+                    rate.Aera = 0;
                 if (SMath.IsNumeric(reader["率"].ToString().Trim()))
-                    et.CalcRate = Convert.ToDouble(reader["率"].ToString().Trim());
+                    rate.CalcRate = Convert.ToDouble(reader["率"].ToString().Trim());
                 else
-                    et.CalcRate = 0;
+                    rate.CalcRate = 0;
                 if (SMath.IsNumeric(reader["定数A"].ToString().Trim()))
-                    et.ConstA = Convert.ToDouble(reader["定数A"].ToString().Trim());
+                    rate.ConstA = Convert.ToDouble(reader["定数A"].ToString().Trim());
                 else
-                    et.ConstA = 0;
+                    rate.ConstA = 0;
                 if (SMath.IsNumeric(reader["定数B"].ToString().Trim()))
-                    et.ConstB = Convert.ToDouble(reader["定数B"].ToString().Trim());
+                    rate.ConstB = Convert.ToDouble(reader["定数B"].ToString().Trim());
                 else
-                    et.ConstB = 0;
-                et.Equation = reader["式"].ToString().Trim();
-                ret.Add(et);
+                    rate.ConstB = 0;
+                rate.Equation = reader["式"].ToString().Trim();
+                ret.Add(rate);
             }
             reader.Close();
             return ret;
@@ -396,12 +396,12 @@ namespace Zalvozo.Data
             //リストに追加
             while (reader.Read())
             {
-                ConstructionType eti;
-                eti.Sisin = reader["基準番号"].ToString().Trim();
-                eti.No = reader["工事工種番号"].ToString().Trim();
-                eti.Name = reader["工事工種名"].ToString().Trim();
+                ConstructionType ct;
+                ct.Sisin = reader["基準番号"].ToString().Trim();
+                ct.No = reader["工事工種番号"].ToString().Trim();
+                ct.Name = reader["工事工種名"].ToString().Trim();
 
-                Construction.Add(eti);
+                Construction.Add(ct);
             }
             reader.Close();
         }

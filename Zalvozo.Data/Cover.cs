@@ -769,9 +769,9 @@ namespace Zalvozo.Data
             SetXMLNode(ed, node);
             // Children are written in list order, each through its own CreateXMLNode, so a nested
             // tree keeps its order in the file.
-            foreach (EsconNode adc in this.Child)
+            foreach (EsconNode child in this.Child)
             {
-                node.AppendChild(adc.CreateXMLNode(ed));
+                node.AppendChild(child.CreateXMLNode(ed));
             }
 
             return node;

@@ -118,14 +118,14 @@ namespace Zalvozo.Data
             //※最重要 ※ここは特殊なので読み込み直し
             工場製作 = ( Assortment )Child[ 0 ];
             //あとは間接労務費と工場管理費を読み込み直す
-            for ( int col = 0; col < Child[ 0 ].Child.Count; col++ ) {
+            for ( int i = 0; i < Child[ 0 ].Child.Count; i++ ) {
                 // Matching is by type and name, so if a name appears twice the last match wins; if
                 // none matches, the field stays null.
-                if ( Child[ 0 ].Child[ col ].ClassType == EsconCalssType.Ratio && Child[ 0 ].Child[ col ].名称 == "間接労務費" ) {
-                    間接労務費 = ( Ratio )Child[ 0 ].Child[ col ];
+                if ( Child[ 0 ].Child[ i ].ClassType == EsconCalssType.Ratio && Child[ 0 ].Child[ i ].名称 == "間接労務費" ) {
+                    間接労務費 = ( Ratio )Child[ 0 ].Child[ i ];
                 }
-                if ( Child[ 0 ].Child[ col ].ClassType == EsconCalssType.Ratio && Child[ 0 ].Child[ col ].名称 == "工場管理費" ) {
-                    工場管理費 = ( Ratio )Child[ 0 ].Child[ col ];
+                if ( Child[ 0 ].Child[ i ].ClassType == EsconCalssType.Ratio && Child[ 0 ].Child[ i ].名称 == "工場管理費" ) {
+                    工場管理費 = ( Ratio )Child[ 0 ].Child[ i ];
                 }
             }
         }
@@ -173,9 +173,9 @@ namespace Zalvozo.Data
             double num = 0;
             // Sums only the first child group; ratio rows are excluded so overheads are not added
             // into their own base. For example, children 100 and 250 plus a ratio row give 350.
-            for ( int child = 0; child < Child[ 0 ].Child.Count; child++ ) {
-                if ( Child[ 0 ].Child[ child ].ClassType != EsconCalssType.Ratio ) {
-                    num += Child[ 0 ].Child[ child ].PriceData[ index ].合計;
+            for ( int i = 0; i < Child[ 0 ].Child.Count; i++ ) {
+                if ( Child[ 0 ].Child[ i ].ClassType != EsconCalssType.Ratio ) {
+                    num += Child[ 0 ].Child[ i ].PriceData[ index ].合計;
                 }
             }
             return num;

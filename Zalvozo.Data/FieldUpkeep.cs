@@ -128,12 +128,12 @@ namespace Zalvozo.Data
 				// and PriceData[1] as the denominator, so 300 over 200 gives 1.5.
 				double 単価合計 = 0.0;
 				double 基本単価計 = 0.0;
-				foreach (EsconNode eN純工事費 in this.Child[0].Child)
+				foreach (EsconNode en in this.Child[0].Child)
 				{
-					if (eN純工事費.ClassType == EsconCalssType.Assortment)
+					if (en.ClassType == EsconCalssType.Assortment)
 					{
-						単価合計 += eN純工事費.PriceData[2].単価;
-						基本単価計 += eN純工事費.PriceData[1].単価;
+						単価合計 += en.PriceData[2].単価;
+						基本単価計 += en.PriceData[1].単価;
 					}
 				}
 				// If there are no categories, or the base total is zero, the result is 0 instead

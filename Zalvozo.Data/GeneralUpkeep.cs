@@ -68,9 +68,9 @@ namespace Zalvozo.Data
 			XmlElement xmlNode = ed.CreateElement( "一般管理費" );
 			xmlNode.AppendChild( ed.CreateElement( "積上分", Convert.ToString( this.積上分 ) ) );
 			xmlNode.AppendChild( ed.CreateElement( "org積上分", Convert.ToString( this.org積上分 ) ) );
-			foreach ( EsconNode school in this.Child )
+			foreach ( EsconNode child in this.Child )
 			{
-				xmlNode.AppendChild( school.CreateXMLNode( ed ) );
+				xmlNode.AppendChild( child.CreateXMLNode( ed ) );
 			}
 			return xmlNode;
 		}
@@ -95,24 +95,24 @@ namespace Zalvozo.Data
 		{
 			get
 			{
-				double c1 = 0;
-				double c2 = 0;
+				double 合意単価計 = 0;
+				double 原本単価計 = 0;
 				foreach ( EsconNode en in this.Child[ 0 ].Child )
 				{
 					if ( en.ClassType == EsconCalssType.Assortment )
 					{
 						// Only Assortment children count; price items directly under the total are
 						// ignored in both sums.
-						c1 += en.PriceData[ (int)e価格.施工 ].単価;
-						c2 += en.PriceData[ (int)e価格.労務 ].単価;
+						合意単価計 += en.PriceData[ (int)e価格.施工 ].単価;
+						原本単価計 += en.PriceData[ (int)e価格.労務 ].単価;
 					}
 				}
 				// With no labour total the ratio is reported as 0 instead of dividing by zero.
-				if ( c2 == 0 )
+				if ( 原本単価計 == 0 )
 				{
 					return 0;
 				}
-				return ( c1 / c2 );
+				return ( 合意単価計 / 原本単価計 );
 			}
 		}
 

@@ -64,7 +64,7 @@ namespace Zalvozo.Data
    node.AppendChild(prop);
    // Pairs are written in list order under "Contents", matching the order the loading constructor
    // reads them back.
-   System.Xml.XmlElement qw = ed.CreateElement("MachWizList");
+   System.Xml.XmlElement listElement = ed.CreateElement("MachWizList");
    for (int i = 0; i < this.MachWizList.Count; i++)
    {
     System.Xml.XmlElement list = ed.CreateElement("Contents");
@@ -72,9 +72,9 @@ namespace Zalvozo.Data
     list.AppendChild(prop);
     prop = ed.CreateElement("Establish", MachWizList[i].Establish);
     list.AppendChild(prop);
-    qw.AppendChild(list);
+    listElement.AppendChild(list);
    }
-   node.AppendChild(qw);
+   node.AppendChild(listElement);
    return node;
   }
 

@@ -106,13 +106,13 @@ namespace Zalvozo.Data
 			this.UpdatePrice (priceDetailsReader, roumu, T_NO1);
 
 			// Turns a flag string into a bit mask by position, e.g. "101" gives 1 | 4 = 5.
-			string str = priceReader["雑費集計"].ToString ().Trim ();
+			string flags = priceReader["雑費集計"].ToString ().Trim ();
 			this.雑費集計 = 0;
-			int num = 1;
-			foreach (char c in str) {
+			int bit = 1;
+			foreach (char c in flags) {
 				if (c == '1')
-					this.雑費集計 |= num;
-				num <<= 1;
+					this.雑費集計 |= bit;
+				bit <<= 1;
 			}
 
 			// Non-numeric rounding fields keep their previous values.
@@ -160,42 +160,42 @@ namespace Zalvozo.Data
 		/// </summary>
 		public bool UpdatePrice (OleDbDataReader priceDetailsReader, int roumu, int T_NO1)
 		{
-			double[] value1 = new double[this.労務単価.Length];
-			double[] value2 = new double[this.労務金額.Length];
+			double[] 前労務単価 = new double[this.労務単価.Length];
+			double[] 前労務金額 = new double[this.労務金額.Length];
 			for (int index = 0; index < this.労務単価.Length; ++index) {
-				value1[index] = this.労務単価[index];
-				value2[index] = this.労務金額[index];
+				前労務単価[index] = this.労務単価[index];
+				前労務金額[index] = this.労務金額[index];
 				this.労務単価[index] = 0.0;
 				this.労務金額[index] = 0.0;
 			}
 			this.単価番号 = T_NO1;
-			bool flag = false;
+			bool hasRows = false;
 			while (priceDetailsReader.Read ()) {
 				this.単価番号 = Convert.ToInt32 (priceDetailsReader["T_NO1"].ToString ());
 				priceDetailsReader["T_NO1"].ToString ().Trim ();
 				// The index has no lower bound, so T_NO2 must be at least 1.
-				int index1 = Convert.ToInt32 (priceDetailsReader["T_NO2"].ToString ().Trim ()) - 1;
-				if (index1 < this.労務単価.Length) {
-					string str2 = priceDetailsReader["単価"].ToString ().Trim ();
-					if (SMath.IsNumeric (str2)) {
-						this.労務単価[index1] = Convert.ToDouble (str2);
+				int classIndex = Convert.ToInt32 (priceDetailsReader["T_NO2"].ToString ().Trim ()) - 1;
+				if (classIndex < this.労務単価.Length) {
+					string priceText = priceDetailsReader["単価"].ToString ().Trim ();
+					if (SMath.IsNumeric (priceText)) {
+						this.労務単価[classIndex] = Convert.ToDouble (priceText);
 					}
-					string text = priceDetailsReader["金額"].ToString ().Trim ();
-					if (SMath.IsNumeric (text)) {
-						this.労務金額[index1] = Convert.ToDouble (priceDetailsReader["金額"].ToString ().Trim ());
+					string amountText = priceDetailsReader["金額"].ToString ().Trim ();
+					if (SMath.IsNumeric (amountText)) {
+						this.労務金額[classIndex] = Convert.ToDouble (priceDetailsReader["金額"].ToString ().Trim ());
 					} else {
 						// When the amount is not numeric, it takes the unit price.
-						this.労務金額[index1] = this.労務単価[index1];
+						this.労務金額[classIndex] = this.労務単価[classIndex];
 					}
 				}
-				flag = true;
+				hasRows = true;
 			}
 			for (int index = 0; index < this.労務単価.Length; ++index) {
 				if (this.労務単価[index] == 0.0) {
-					this.労務単価[index] = value1[index];
+					this.労務単価[index] = 前労務単価[index];
 				}
 				if (this.労務金額[index] == 0.0) {
-					this.労務金額[index] = value2[index];
+					this.労務金額[index] = 前労務金額[index];
 				}
 			}
 			if (this.単価区分 == e単価区分.労務) {
@@ -218,7 +218,7 @@ namespace Zalvozo.Data
 			if (this.単価 == 0.0) {
 				return false;
 			}
-			return flag;
+			return hasRows;
 		}
 
 		public override XmlNode CreateXMLNode (ZalvozoData ed)

@@ -184,12 +184,12 @@ namespace Zalvozo.Data
         /// </summary>
         public List<RatioAccumulateItem> CreateRatioAccumulateItemList( XmlNode node, string name, string version )
         {
-            List<RatioAccumulateItem> list = new List<RatioAccumulateItem>();
-            XmlNodeList list2 = node.SelectSingleNode( name ).SelectNodes( "率項目" );
-            for ( int i = 0; i < list2.Count; i++ ) {
-                list.Add( new RatioAccumulateItem( list2[ i ], version ) );
+            List<RatioAccumulateItem> items = new List<RatioAccumulateItem>();
+            XmlNodeList itemNodes = node.SelectSingleNode( name ).SelectNodes( "率項目" );
+            for ( int i = 0; i < itemNodes.Count; i++ ) {
+                items.Add( new RatioAccumulateItem( itemNodes[ i ], version ) );
             }
-            return list;
+            return items;
         }
 
         public override XmlNode CreateXMLNode( ZalvozoData dom )

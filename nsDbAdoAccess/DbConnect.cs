@@ -74,12 +74,12 @@ namespace nsDbAdoAccess
 		{
 			m_mdbFileName = EswL.GetDbName();
 			string mdbpath;
-			string gettxt = EswL.GetPass();
+			string password = EswL.GetPass();
 			// Connection string piece: "<cwd>\db\<name>.mdb;" plus the password, all relative to
 			// the process working directory, not the executable folder, so a different start
 			// folder looks for the file elsewhere.
 			mdbpath = System.IO.Directory.GetCurrentDirectory() + "\\db\\" + m_mdbFileName + ".mdb;";
-			mdbpath += "Jet OLEDB:Database Password=" + gettxt + ";";
+			mdbpath += "Jet OLEDB:Database Password=" + password + ";";
 			try
 			{
 				// Closing first lets this run again on the same connection object, since ADO
@@ -115,19 +115,18 @@ namespace nsDbAdoAccess
 
 		public void ChangeMdbPath(string dbpath)
 		{
-			string gettxt;
-			gettxt = gettxt = EswL.GetPass();
+			string password = EswL.GetPass();
 			// An empty path falls back to the default database; otherwise the caller's path gets
 			// the default password appended after a separator.
 			if (dbpath == "")
 			{
 				m_mdbFileName = EswL.GetDbName();
 				dbpath = System.IO.Directory.GetCurrentDirectory() + "\\db\\" + m_mdbFileName + ".mdb;";
-				dbpath += "Jet OLEDB:Database Password=" + gettxt + ";";
+				dbpath += "Jet OLEDB:Database Password=" + password + ";";
 			}
 			else
 			{
-				dbpath += ";Jet OLEDB:Database Password=" + gettxt + ";";
+				dbpath += ";Jet OLEDB:Database Password=" + password + ";";
 			}
 
 			try
