@@ -92,8 +92,7 @@ namespace Zalvozo.Data
   private string CreateCountSQL(string large1, string middle1, string little1, string consecutive1
     , string large2, string middle2, string little2, string consecutive2)
   {
-   string str = "SELECT COUNT(*) FROM " + this.Q_コード("MST_単価") + " WHERE (コード BETWEEN ? AND ?)";
-   return str;
+   return "SELECT COUNT(*) FROM " + this.Q_コード("MST_単価") + " WHERE (コード BETWEEN ? AND ?)";
   }
   private void AddCodeParameters(OleDbCommand cmd, string large1, string middle1, string little1, string consecutive1
     , string large2, string middle2, string little2, string consecutive2)

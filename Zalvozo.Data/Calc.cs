@@ -558,7 +558,7 @@ namespace Zalvozo.Data
 
 			for (int i = 0; i < ratioNode.RateMethodList.Count; i++)
 			{
-				RateMethod rm = (RateMethod)ratioNode.RateMethodList[i];
+				RateMethod rm = ratioNode.RateMethodList[i];
 				//対象金額が範囲より大きいレコードを探す
 				if (rm.範囲 >= P1)
 				{
@@ -604,7 +604,7 @@ namespace Zalvozo.Data
 						{
 							double dRatio1;
 							string strMark1;
-							double d算出金額1 = CalcRatio(((RateMethod)ratioNode.RateMethodList[i - 1]), ((RateMethod)ratioNode.RateMethodList[i - 1]).範囲, P2, appendRate, reviseRate, userRatio, 1, 0, out dRatio1, out strMark1);
+							double d算出金額1 = CalcRatio(ratioNode.RateMethodList[i - 1], ratioNode.RateMethodList[i - 1].範囲, P2, appendRate, reviseRate, userRatio, 1, 0, out dRatio1, out strMark1);
 
 							if (d算出金額1 > d算出金額)
 							{
@@ -672,7 +672,7 @@ namespace Zalvozo.Data
 					ratio = SMath.ToHalfAdjust(((rm.率 + appendRate) * reviseRate), 2);
 				}
 				解説 = P2.ToString("###,###,###,###,##0") + " × " + ((decimal)ratio).ToString("0.00") + "% + " + rm.定数A.ToString("###,###,###,##0");
-				return SMath.ToRoundDown(Convert.ToDouble((decimal)P2 * (decimal)ratio) / 100, 0) + Convert.ToDouble(rm.定数A);
+				return SMath.ToRoundDown(Convert.ToDouble((decimal)P2 * (decimal)ratio) / 100, 0) + rm.定数A;
 
 			}
 			else
@@ -805,7 +805,7 @@ namespace Zalvozo.Data
 			//処分費
 			double 処分費;
 			//処分費切捨て調整
-			List<double> 処分費合算 = new List<double>();
+			List<double> 処分費合算;
 
 			//直接工事費
 			ed.直接工事.処分費 = 0;
@@ -2379,8 +2379,7 @@ namespace Zalvozo.Data
 				{
 					if (n1.ClassType == EsconCalssType.Ratio && n1.名称 == "一般管理費率分")
 					{
-						double 調整金額 = 0;
-						調整金額 = ed.工事価格(0) - ed.鏡.合意金額;
+						double 調整金額 = ed.工事価格(0) - ed.鏡.合意金額;
 						n1.金額 = n1.金額 - 調整金額;
 						ed.一般管理.Child[0].単価 = ed.一般管理.Child[0].単価 - 調整金額;
 						ed.一般管理.Child[0].合計 = ed.一般管理.Child[0].合計 - 調整金額;
@@ -3935,23 +3934,21 @@ namespace Zalvozo.Data
 		/// <returns>ワーク量</returns>
 		public static bool WorkVolume(EsconNode node, e分類計算 分類計算方法)
 		{
-			double WorkDaysTotal = 0;
-
 			foreach (EsconNode childNode in node.Child)
 			{
 				//単価の場合
 				switch (childNode.ClassType)
 				{
 					case EsconCalssType.PriceBase:
-						WorkDaysTotal += CalcWorkVolume(childNode, 分類計算方法);
+						CalcWorkVolume(childNode, 分類計算方法);
 						break;
 					case EsconCalssType.Assortment:
 						WorkVolume(childNode, 分類計算方法);
-						WorkDaysTotal += CalcWorkVolume(childNode, 分類計算方法);
+						CalcWorkVolume(childNode, 分類計算方法);
 						break;
 					case EsconCalssType.PriceExecution:
 						WorkVolume(childNode, 分類計算方法);
-						WorkDaysTotal += CalcWorkVolume(childNode, 分類計算方法);
+						CalcWorkVolume(childNode, 分類計算方法);
 						break;
 				}
 			}

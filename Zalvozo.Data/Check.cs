@@ -45,15 +45,15 @@ namespace Zalvozo.Data
                         // Same code and price number count as a duplicate; labour rows must also
                         // share 労務区分.
                         foreach ( PriceBase pb in ret ) {
-                            if ( pb.EqualCode( ( PriceBase )node ) && pb.単価番号 == ( ( PriceBase )node ).単価番号 ) {
-                                if ( pb.単価区分 != e単価区分.労務 || pb.労務区分 == ( ( PriceBase )node ).労務区分 ) {
+                            if ( pb.EqualCode( ( PriceBase )node ) && pb.単価番号 == node.単価番号 ) {
+                                if ( pb.単価区分 != e単価区分.労務 || pb.労務区分 == node.労務区分 ) {
                                     exist = true;
                                     break;
                                 }
                             }
                         }
                         if ( exist == false ) {
-                            ret.Add( ( PriceBase )node );
+                            ret.Add( node );
                         }
                     }
                 } else if ( node.ClassType == EsconCalssType.PriceExecution || node.ClassType == EsconCalssType.Assortment ) {

@@ -114,8 +114,7 @@ namespace Zalvozo.Data
 
 			// Every new node gets a fresh GUID. This base constructor does not restore ID from
 			// XML, so a node loaded or copied through XML also gets a new one.
-			Guid guid = Guid.NewGuid();
-			this.ID = guid.ToString();
+			this.ID = Guid.NewGuid().ToString();
 			this.PriceType = EsconPriceType.Nomal;
 			this.OutsidePrice = new OutsidePrice();
 
@@ -494,7 +493,7 @@ namespace Zalvozo.Data
 			foreach( EsconNode n in this.Child )
 			{
 				if( n.ClassType == EsconCalssType.PriceBase )
-					( (PriceBase)n ).SetWorkType( newWorkType );
+					n.SetWorkType( newWorkType );
 				else if( n.ClassType == EsconCalssType.Assortment || n.ClassType == EsconCalssType.PriceExecution )
 					n.SetWorkType( newWorkType );	// 再帰呼び出し
 			}
@@ -1291,31 +1290,31 @@ namespace Zalvozo.Data
 			switch(esconNode.ClassType)
 			{
 				case EsconCalssType.Assortment:
-					cEsconNode = (EsconNode)new Assortment(cXmlNode, productVersion);
+					cEsconNode = new Assortment(cXmlNode, productVersion);
 					break;
 
 				case EsconCalssType.Ratio:
-					cEsconNode = (EsconNode)new Ratio(cXmlNode, productVersion);
+					cEsconNode = new Ratio(cXmlNode, productVersion);
 					break;
 
 				case EsconCalssType.PriceBase:
-					cEsconNode = (EsconNode)new PriceBase(cXmlNode, productVersion);
+					cEsconNode = new PriceBase(cXmlNode, productVersion);
 					break;
 
 				case EsconCalssType.PriceExecution:
-					cEsconNode = (EsconNode)new PriceExecution(cXmlNode, productVersion);
+					cEsconNode = new PriceExecution(cXmlNode, productVersion);
 					break;
 
 				case EsconCalssType.PriceHeavy:
-					cEsconNode = (EsconNode)new PriceHeavy(cXmlNode, productVersion);
+					cEsconNode = new PriceHeavy(cXmlNode, productVersion);
 					break;
 
 				case EsconCalssType.RatioAccumulate:
-					cEsconNode = (EsconNode)new RatioAccumulate(cXmlNode, productVersion);
+					cEsconNode = new RatioAccumulate(cXmlNode, productVersion);
 					break;
 
 				case EsconCalssType.Others:
-					cEsconNode = (EsconNode)new Others(cXmlNode, productVersion);
+					cEsconNode = new Others(cXmlNode, productVersion);
 					break;
 			}
 			return cEsconNode;

@@ -172,7 +172,6 @@ namespace Zalvozo.Data
 			bool hasRows = false;
 			while (priceDetailsReader.Read ()) {
 				this.単価番号 = Convert.ToInt32 (priceDetailsReader["T_NO1"].ToString ());
-				priceDetailsReader["T_NO1"].ToString ().Trim ();
 				// The index has no lower bound, so T_NO2 must be at least 1.
 				int classIndex = Convert.ToInt32 (priceDetailsReader["T_NO2"].ToString ().Trim ()) - 1;
 				if (classIndex < this.労務単価.Length) {
@@ -182,7 +181,7 @@ namespace Zalvozo.Data
 					}
 					string amountText = priceDetailsReader["金額"].ToString ().Trim ();
 					if (SMath.IsNumeric (amountText)) {
-						this.労務金額[classIndex] = Convert.ToDouble (priceDetailsReader["金額"].ToString ().Trim ());
+						this.労務金額[classIndex] = Convert.ToDouble (amountText);
 					} else {
 						// When the amount is not numeric, it takes the unit price.
 						this.労務金額[classIndex] = this.労務単価[classIndex];

@@ -34,15 +34,7 @@ namespace Zalvozo.Data
 
     public override string ToString()
     {
-      object[] objArray = new object[5]
-      {
-        (object) this.対象名,
-        (object) " ",
-        (object) this.位置,
-        (object) " ",
-        (object) this.種類
-      };
-      return string.Concat(objArray);
+      return this.対象名 + " " + this.位置 + " " + this.種類;
     }
 
     /// <summary>対象名</summary>
@@ -67,7 +59,7 @@ namespace Zalvozo.Data
           if (base[index].対象名 == name)
             return base[index];
         }
-        return (PriceRoundData) null;
+        return null;
       }
     }
   }

@@ -64,10 +64,10 @@ namespace Zalvozo.Data
 		public XmlNode CreateXMLNode (ZalvozoData ed)
 		{
 			XmlNode aNode = ed.CreateElement ("日作業量");
-			aNode.AppendChild (ed.CreateElement ("大分類", Convert.ToString (this.大分類)));
-			aNode.AppendChild (ed.CreateElement ("中分類", Convert.ToString (this.中分類)));
-			aNode.AppendChild (ed.CreateElement ("小分類", Convert.ToString (this.小分類)));
-			aNode.AppendChild (ed.CreateElement ("連番", Convert.ToString (this.連番)));
+			aNode.AppendChild (ed.CreateElement ("大分類", this.大分類));
+			aNode.AppendChild (ed.CreateElement ("中分類", this.中分類));
+			aNode.AppendChild (ed.CreateElement ("小分類", this.小分類));
+			aNode.AppendChild (ed.CreateElement ("連番", this.連番));
 			aNode.AppendChild (ed.CreateElement ("計算方法1", this.計算方法1.ToString ()));
 			aNode.AppendChild (ed.CreateElement ("計算方法2", this.計算方法2.ToString ()));
 			aNode.AppendChild (ed.CreateElement ("T", this.T.ToString ()));
@@ -76,7 +76,7 @@ namespace Zalvozo.Data
 			aNode.AppendChild (ed.CreateElement ("作業日数", this.作業日数.ToString ()));
 			aNode.AppendChild (ed.CreateElement ("補正", this.補正.ToString ()));
 			aNode.AppendChild (ed.CreateElement ("割戻作業日数", this.割戻作業日数.ToString ()));
-			aNode.AppendChild (ed.CreateElement ("StartDay", Convert.ToString (this.StartDay)));
+			aNode.AppendChild (ed.CreateElement ("StartDay", this.StartDay));
 			aNode.AppendChild (ed.CreateElement ("Result", this.Result.ToString ()));
 			return aNode;
 		}

@@ -1035,17 +1035,12 @@ namespace Zalvozo.Data {
                 return 0;
             }
             double 率部分金額 = 0;
-            double assortCountg = 0;
             // Children are scanned in order and the first Ratio item's amount is returned. When
             // there is no ratio, the result is 0.
             for (int i = 0; i < this.共通仮設.Child[0].Child.Count; i++) {
                 if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
-                    double sntg = this.共通仮設.Child[0].Child[i].数量;
                     率部分金額 = this.共通仮設.Child[0].Child[i].金額;
                     break;
-                }
-                if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
-                    assortCountg = assortCountg + this.共通仮設.Child[0].Child[i].金額;
                 }
             }
             return 率部分金額;
@@ -1060,15 +1055,10 @@ namespace Zalvozo.Data {
                 return 0;
             }
             double 率部分単価 = 0;
-            double assortCountc = 0;
             for (int i = 0; i < this.共通仮設.Child[0].Child.Count; i++) {
                 if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
-                    double sntc = this.共通仮設.Child[0].Child[i].数量;
                     率部分単価 = this.共通仮設.Child[0].Child[i].単価;
                     break;
-                }
-                if (this.共通仮設.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
-                    assortCountc = assortCountc + this.共通仮設.Child[0].Child[i].金額;
                 }
             }
             return 率部分単価;
@@ -1222,15 +1212,10 @@ namespace Zalvozo.Data {
                 return 0;
             }
             double 率部分金額 = 0;
-            double assortCountg = 0;
             for (int i = 0; i < this.現場管理.Child[0].Child.Count; i++) {
                 if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
-                    double sntg = this.現場管理.Child[0].Child[i].数量;
                     率部分金額 = this.現場管理.Child[0].Child[i].金額;
                     break;
-                }
-                if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
-                    assortCountg = assortCountg + this.現場管理.Child[0].Child[i].金額;
                 }
             }
             return 率部分金額;
@@ -1245,15 +1230,10 @@ namespace Zalvozo.Data {
                 return 0;
             }
             double 率部分単価 = 0;
-            double assortCountc = 0;
             for (int i = 0; i < this.現場管理.Child[0].Child.Count; i++) {
                 if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
-                    double sntc = this.現場管理.Child[0].Child[i].数量;
                     率部分単価 = this.現場管理.Child[0].Child[i].単価;
                     break;
-                }
-                if (this.現場管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
-                    assortCountc = assortCountc + this.現場管理.Child[0].Child[i].金額;
                 }
             }
             return 率部分単価;
@@ -1337,10 +1317,6 @@ namespace Zalvozo.Data {
         /// <param name="index">0:当初、1:変更</param>
         /// <returns></returns>
         public double 工事原価(int index) {
-            if (鏡.民間) {
-                double org = 直接工事費(index);
-            }
-
             // A single estimate adds the already rounded net cost and site overhead without
             // rounding again. A merged estimate rounds the sum with the 工事原価 row.
             if (this.鏡.設計区分 != e設計区分.合算) {
@@ -1462,15 +1438,10 @@ namespace Zalvozo.Data {
                 return 0;
             }
             double 率部分金額 = 0;
-            double assortCountg = 0;
             for (int i = 0; i < this.一般管理.Child[0].Child.Count; i++) {
                 if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
-                    double sntg = this.一般管理.Child[0].Child[i].数量;
                     率部分金額 = this.一般管理.Child[0].Child[i].金額;
                     break;
-                }
-                if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
-                    assortCountg = assortCountg + this.一般管理.Child[0].Child[i].金額;
                 }
             }
             return 率部分金額;
@@ -1485,15 +1456,10 @@ namespace Zalvozo.Data {
                 return 0;
             }
             double 率部分単価 = 0;
-            double assortCountc = 0;
             for (int i = 0; i < this.一般管理.Child[0].Child.Count; i++) {
                 if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Ratio) {
-                    double sntc = this.一般管理.Child[0].Child[i].数量;
                     率部分単価 = this.一般管理.Child[0].Child[i].単価;
                     break;
-                }
-                if (this.一般管理.Child[0].Child[i].ClassType == EsconCalssType.Assortment) {
-                    assortCountc = assortCountc + this.一般管理.Child[0].Child[i].金額;
                 }
             }
             return 率部分単価;
@@ -2022,7 +1988,7 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="calcNode"></param>
         public void doCalc(EsconNode calcNode) {
-            Calc.doCalc(this, Calc.ePriceMode.実行予算, calcNode, (Trial.Revise)null, true);
+            Calc.doCalc(this, Calc.ePriceMode.実行予算, calcNode, null, true);
         }
 
         private void ReplaceNumeric(EsconNode node, EsconNodeList sourceList, List<double> sourceNumeric, List<double> sourcedivideNumeric) {
