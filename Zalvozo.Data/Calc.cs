@@ -155,7 +155,7 @@ namespace Zalvozo.Data
 				if (n.ClassType == EsconCalssType.Ratio)
 				{
 					//イメージアップ経費率分
-					if (n.名称 == "ｲﾒｰｼﾞｱｯﾌﾟ経費率分" && (int)ed.鏡.イメージアップ計上 == 0)
+					if (n.名称 == "ｲﾒｰｼﾞｱｯﾌﾟ経費率分" && ed.鏡.イメージアップ計上 == eイメージアップ.非計上)
 					{
 						n.単価 = 0;
 						n.金額 = 0;
@@ -568,11 +568,11 @@ namespace Zalvozo.Data
 					// The big-city correction factor multiplies the rate only under standard 0
 					// with a big-city region, and only for the common temporary and site
 					// management lines.
-					if (鏡.積算基準 == 0 && 鏡.地域補正 == e地域補正.大都市 && ratioNode.名称 == "共通仮設費率分")
+					if (鏡.積算基準 == (int)e積算基準.A && 鏡.地域補正 == e地域補正.大都市 && ratioNode.名称 == "共通仮設費率分")
 					{
 						d算出金額 = CalcRatio(rm, ratioNode.単価, P2, appendRate, reviseRate, userRatio, 鏡.共通率大都市補正, 0, out dRatio, out strMark);
 					}
-					else if (鏡.積算基準 == 0 && 鏡.地域補正 == e地域補正.大都市 && ratioNode.名称 == "現場管理費率分")
+					else if (鏡.積算基準 == (int)e積算基準.A && 鏡.地域補正 == e地域補正.大都市 && ratioNode.名称 == "現場管理費率分")
 					{
 						d算出金額 = CalcRatio(rm, ratioNode.単価, P2, appendRate, reviseRate, userRatio, 鏡.現場率大都市補正, 0, out dRatio, out strMark);
 					}
@@ -4550,23 +4550,22 @@ namespace Zalvozo.Data
 					case e丸め.切上げ:
 					case e丸め.切捨て:
 						double roundValue = 0;
-						// 丸め区分 1 means half-adjust, 2 round up, 3 round down, and 4 the upper
-						// valid digits. The return is the signed difference to add to the total.
+						// The return is the signed difference to add to the total.
 						switch (((PriceBase)roundNode).丸め区分)
 						{
-							case 1:
+							case (int)e丸め.四捨五入:
 								roundValue = SMath.ToHalfAdjust(currentPriceTotal, (((PriceBase)roundNode).丸め位置.ToString().Length - 1) * -1);
 								roundValue = roundValue - currentPriceTotal;
 								break;
-							case 2:
+							case (int)e丸め.切上げ:
 								roundValue = SMath.ToRoundUp(currentPriceTotal, (((PriceBase)roundNode).丸め位置.ToString().Length - 1) * -1);
 								roundValue = roundValue - currentPriceTotal;
 								break;
-							case 3:
+							case (int)e丸め.切捨て:
 								roundValue = SMath.ToRoundDown(currentPriceTotal, (((PriceBase)roundNode).丸め位置.ToString().Length - 1) * -1);
 								roundValue = roundValue - currentPriceTotal;
 								break;
-							case 4:
+							case (int)e丸め.上位有効:
 								roundValue = SMath.ToValidUp(currentPriceTotal, ((PriceBase)roundNode).丸め位置.ToString().Length);
 								roundValue = roundValue - currentPriceTotal;
 								break;

@@ -146,10 +146,10 @@ namespace Zalvozo.Data
             Sisin.Clear();
 
             //リストに追加
-            Sisin.Add(new SisinData("20000", "国土交通省(下水道)積算基準", ""));
-            Sisin.Add(new SisinData("40000", "農林水産省積算基準", ""));
-            Sisin.Add(new SisinData("60000", "厚生労働省(上水道)積算基準 H20まで", ""));
-            Sisin.Add(new SisinData("70000", "厚生労働省(上水道)積算基準 H21以降", ""));
+            Sisin.Add(new SisinData(e基準コード.国交, "国土交通省(下水道)積算基準", ""));
+            Sisin.Add(new SisinData(e基準コード.農林, "農林水産省積算基準", ""));
+            Sisin.Add(new SisinData(e基準コード.上水H20, "厚生労働省(上水道)積算基準 H20まで", ""));
+            Sisin.Add(new SisinData(e基準コード.上水, "厚生労働省(上水道)積算基準 H21以降", ""));
         }
 
         /// <summary>
@@ -292,8 +292,8 @@ namespace Zalvozo.Data
                 // For expense category 60000 under any of the four standards, the rate table is
                 // always read with work type 20000, so the koujikou argument has no effect on
                 // those rows.
-                if ((Ei.Sisin == "20000" || Ei.Sisin == "40000" ||
-                    Ei.Sisin == "60000" || Ei.Sisin == "70000") && Ei.Construction == "60000")
+                if ((Ei.Sisin == e基準コード.国交 || Ei.Sisin == e基準コード.農林 ||
+                    Ei.Sisin == e基準コード.上水H20 || Ei.Sisin == e基準コード.上水) && Ei.Construction == "60000")
                 {
                     Ei.Area = SetApplicationComDataExpenseArea(cn, Ei.Sisin, Ei.Construction, Ei.Type, "20000");
                 }

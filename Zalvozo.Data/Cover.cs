@@ -361,7 +361,7 @@ namespace Zalvozo.Data
             変更前_値引額 = Sogo.Tools.Xml.GetValueDouble(xmlNode, "変更前_値引額");
             変更前_民間調整額 = Sogo.Tools.Xml.GetValueDouble(xmlNode, "変更前_民間調整額");
 
-            分類計算方法 = (Zalvozo.Data.e分類計算)Sogo.Tools.Xml.GetValueInt(xmlNode, "分類計算方法", 0);
+            分類計算方法 = (Zalvozo.Data.e分類計算)Sogo.Tools.Xml.GetValueInt(xmlNode, "分類計算方法", (int)e分類計算.通常);
 
             #endregion
 

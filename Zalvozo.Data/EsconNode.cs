@@ -145,7 +145,7 @@ namespace Zalvozo.Data
 				this.単位　 = Xml.GetValueString( xmlNode, "単位" );
 				this.単位コード = Xml.GetValueString( xmlNode, "単位コード" );
 				this.単価番号 = Xml.GetValueInt( xmlNode, "単価番号", 1 );
-				this.単価区分 = (e単価区分)Xml.GetValueInt( xmlNode, "単価区分", 1 );
+				this.単価区分 = (e単価区分)Xml.GetValueInt( xmlNode, "単価区分", (int)e単価区分.資材 );
 				this.労務区分 = Xml.GetValueInt( xmlNode, "労務区分", 1 );
 				this.User = Xml.GetValueBool( xmlNode, "ユーザー" );
                 
@@ -181,7 +181,7 @@ namespace Zalvozo.Data
 				this.単位　 = Xml.GetAttributeString( xmlNode, "単位" );
 				this.単位コード = Xml.GetAttributeString( xmlNode, "単位コード" );
 				this.単価番号 = Xml.GetAttributeInt( xmlNode, "単価番号", 1 );
-				this.単価区分 = (e単価区分)Xml.GetAttributeInt( xmlNode, "単価区分", 1 );
+				this.単価区分 = (e単価区分)Xml.GetAttributeInt( xmlNode, "単価区分", (int)e単価区分.資材 );
 				this.労務区分 = Xml.GetAttributeInt( xmlNode, "労務区分", 1 );
 				this.User = Xml.GetAttributeBool( xmlNode, "ユーザー" );
 
@@ -1125,7 +1125,7 @@ namespace Zalvozo.Data
 				{
 					if( item.ClassType == EsconCalssType.PriceBase )
 					{
-						if( item.単価番号 != 201 && item.単価番号 != 202 )
+						if( item.単価番号 != Constant.HEAVY_SNOW_1 && item.単価番号 != Constant.HEAVY_SNOW_2 )
 						{
 							if( 単価番号 == 0 )
 								単価番号 = item.単価番号;
@@ -1336,24 +1336,24 @@ namespace Zalvozo.Data
 			// indexes.
 			switch(単価区分)
 			{
-				case "資材":				return 1;
-				case "労務":				return 2;
-				case "油脂類":				return 3;
-				case "機械損料":			return 4;
-				case "機械運転":			return 5;
-				case "特殊製品":			return 6;
-				case "共通率対象外":		return 7;
-				case "産業廃棄物":			return 8;
-				case "市場単価":			return 9;
-				case "雑費手入力":			return 10;
-				case "共通率対象外資材":	return 51;
-				case "共通率対象外労務":	return 52;
-				case "共通率対象外損料":	return 54;
-				case "共通率対象外運転":	return 55;
-				case "施工単価":			return 1000;
-				case "雑費計算":			return 10000;
-				case "雑費計算(端数補正)":	return 10050;
-				case "丸め計算":			return 10100;
+				case "資材":				return (int)e単価区分.資材;
+				case "労務":				return (int)e単価区分.労務;
+				case "油脂類":				return (int)e単価区分.油脂類;
+				case "機械損料":			return (int)e単価区分.機械損料;
+				case "機械運転":			return (int)e単価区分.機械運転;
+				case "特殊製品":			return (int)e単価区分.特殊製品;
+				case "共通率対象外":		return (int)e単価区分.共通率対象外;
+				case "産業廃棄物":			return (int)e単価区分.産業廃棄物;
+				case "市場単価":			return (int)e単価区分.市場単価;
+				case "雑費手入力":			return (int)e単価区分.雑費手入力;
+				case "共通率対象外資材":	return (int)e単価区分.共通率対象外資材;
+				case "共通率対象外労務":	return (int)e単価区分.共通率対象外労務;
+				case "共通率対象外損料":	return (int)e単価区分.共通率対象外損料;
+				case "共通率対象外運転":	return (int)e単価区分.共通率対象外運転;
+				case "施工単価":			return (int)e単価区分.施工単価;
+				case "雑費計算":			return (int)e単価区分.雑費計算;
+				case "雑費計算(端数補正)":	return (int)e単価区分.端数補正;
+				case "丸め計算":			return (int)e単価区分.丸め計算;
 				default:					return -1;
 			}
 		}

@@ -123,9 +123,9 @@ namespace Zalvozo.Data
 				this.丸め位置 = Convert.ToInt32 (priceReader["丸め位置"].ToString ().Trim ());
 			}
 
-			// For rounding type 4 the position becomes a power of ten, e.g. 3 gives 100; a
+			// For 上位有効 rounding the position becomes a power of ten, e.g. 3 gives 100; a
 			// position of 0 gives 0 after the int cast of 0.1.
-			if (this.丸め区分 == 4) {
+			if (this.丸め区分 == (int)e丸め.上位有効) {
 				this.丸め位置 = (int)Math.Pow (10, this.丸め位置 - 1);
 			}
 		}

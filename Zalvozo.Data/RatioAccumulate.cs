@@ -143,20 +143,20 @@ namespace Zalvozo.Data
             共通仮設費率                          = xmlNode.GetValueDouble( "共通仮設費率" );
             共通仮設費金額                          = xmlNode.GetValueDouble( "共通仮設費金額" );
             共通仮設費積上                          = xmlNode.GetValueDouble( "共通仮設費積上" );
-            // A missing element reads as 0 and is cast straight to the enum.
-            共通仮設費率入力                         = ( RatioAccumulateCalcType )xmlNode.GetValueInt( "共通仮設費率入力", 0 );
+            // A missing element reads as Accumulate.
+            共通仮設費率入力                         = ( RatioAccumulateCalcType )xmlNode.GetValueInt( "共通仮設費率入力", (int)RatioAccumulateCalcType.Accumulate );
             共通仮設費率入力値                        = xmlNode.GetValueDouble( "共通仮設費率入力値" );
             共通仮設費金額入力値                       = xmlNode.GetValueDouble( "共通仮設費金額入力値" );
             現場管理費率                          = xmlNode.GetValueDouble( "現場管理費率" );
             現場管理費金額                          = xmlNode.GetValueDouble( "現場管理費金額" );
             現場管理費積上                          = xmlNode.GetValueDouble( "現場管理費積上" );
-            現場管理費率入力                         = ( RatioAccumulateCalcType )xmlNode.GetValueInt( "現場管理費率入力", 0 );
+            現場管理費率入力                         = ( RatioAccumulateCalcType )xmlNode.GetValueInt( "現場管理費率入力", (int)RatioAccumulateCalcType.Accumulate );
             現場管理費率入力値                        = xmlNode.GetValueDouble( "現場管理費率入力値" );
             現場管理費金額入力値                       = xmlNode.GetValueDouble( "現場管理費金額入力値" );
             一般管理費率                          = xmlNode.GetValueDouble( "一般管理費率" );
             一般管理費金額                          = xmlNode.GetValueDouble( "一般管理費金額" );
             一般管理費積上                          = xmlNode.GetValueDouble( "一般管理費積上" );
-            一般管理費率入力                         = ( RatioAccumulateCalcType )xmlNode.GetValueInt( "一般管理費率入力", 0 );
+            一般管理費率入力                         = ( RatioAccumulateCalcType )xmlNode.GetValueInt( "一般管理費率入力", (int)RatioAccumulateCalcType.Accumulate );
             一般管理費率入力値                        = xmlNode.GetValueDouble( "一般管理費率入力値" );
             一般管理費金額入力値                       = xmlNode.GetValueDouble( "一般管理費金額入力値" );
             共通仮設費率対象金額               = xmlNode.GetValueDouble( "共通仮設費率対象金額" );

@@ -127,14 +127,14 @@ namespace Zalvozo.Data {
             this.鏡 = new Cover();
             this.鏡.積算基準 = sisin;
             this.鏡.積算基準名 = Constant.Sisin[sisin].Name;
-            // Standards 2 and 3 use the 平成9 classification. Standard 2 also zeroes both regional
-            // correction rates.
-            if (this.鏡.積算基準 == 2) {
+            // Standards S and 新システム歩掛 use the 平成9 classification. Standard S also zeroes both
+            // regional correction rates.
+            if (this.鏡.積算基準 == (int)e積算基準.S) {
                 this.鏡.分類体系 = e体系.平成9;
                 this.鏡.共通率地域補正 = 0;
                 this.鏡.現場率地域補正 = 0;
             }
-            if (this.鏡.積算基準 == 3) {
+            if (this.鏡.積算基準 == (int)e積算基準.新システム歩掛) {
                 this.鏡.分類体系 = e体系.平成9;
             }
 
@@ -1120,11 +1120,11 @@ namespace Zalvozo.Data {
             PriceRoundData roundData = this.鏡.丸め[this.現場管理.純工事費.名称];
             if (roundData != null) {
                 // The rounding kind and the negated length-minus-one of the entry are passed on.
-                // When no entry is named after the 純工事費 node, the else branch rounds with kind 3
-                // at 0 digits.
+                // When no entry is named after the 純工事費 node, the else branch rounds down
+                // (切捨て) at 0 digits.
                 return Sogo.Tools.SMath.Rounds(org, (int)roundData.種類, (roundData.Length - 1) * -1);
             } else {
-                return Sogo.Tools.SMath.Rounds(org, 3, 0);
+                return Sogo.Tools.SMath.Rounds(org, (int)e丸め.切捨て, 0);
             }
         }
 
@@ -1152,7 +1152,7 @@ namespace Zalvozo.Data {
             if (roundData != null) {
                 return Sogo.Tools.SMath.Rounds(org, (int)roundData.種類, (roundData.Length - 1) * -1);
             }
-            return Sogo.Tools.SMath.Rounds(org, 3, 0);
+            return Sogo.Tools.SMath.Rounds(org, (int)e丸め.切捨て, 0);
         }
 
         #endregion 純工事費
@@ -1327,7 +1327,7 @@ namespace Zalvozo.Data {
                 if (roundData != null) {
                     return Sogo.Tools.SMath.Rounds(org, (int)roundData.種類, (roundData.Length - 1) * -1);
                 }
-                return Sogo.Tools.SMath.Rounds(org, 3, 0);
+                return Sogo.Tools.SMath.Rounds(org, (int)e丸め.切捨て, 0);
             }
         }
 
@@ -1380,7 +1380,7 @@ namespace Zalvozo.Data {
             if (roundData != null) {
                 return Sogo.Tools.SMath.Rounds(org, (int)roundData.種類, (roundData.Length - 1) * -1);
             }
-            return Sogo.Tools.SMath.Rounds(org, 3, 0);
+            return Sogo.Tools.SMath.Rounds(org, (int)e丸め.切捨て, 0);
         }
 
         #endregion
