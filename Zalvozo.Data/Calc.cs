@@ -769,8 +769,8 @@ namespace Zalvozo.Data
 				}
 			}
 
-			// Defaults are added for missing rounding entries, because the factory and guarantee
-			// code index them without a null check.
+			// Defaults are added for missing rounding entries, because the factory code indexes
+			// 間接労務費 and 工場管理費 without a null check.
 			AppendRownd(ed.鏡.丸め);
 			CalcFlag = true;
 			PriceMode = priceMode;
@@ -804,7 +804,7 @@ namespace Zalvozo.Data
 
 			//処分費
 			double 処分費;
-			//処分費切捨て調整
+			//工種ごとの処分費
 			List<double> 処分費合算;
 
 			//直接工事費
@@ -2867,8 +2867,8 @@ namespace Zalvozo.Data
 		/// 合意額に置き換える場合処分費も調整する
 		/// </summary>
 		/// <param name="node">基準となるノード</param>
-		/// <param name="pw">工事原価</param>
-		/// <param name="Type">0 通常　1　合計0 </param>
+		/// <param name="pw">積み上げ計算の作業データ</param>
+		/// <param name="Type">0 通常　1　合計0　2 合意の処分費</param>
 		private static void ReCalc処分費(EsconNode node, CalcPriceOption cpo, PriceWork pw, double original, int Type)
 		{
 			//通常の場合
@@ -3104,7 +3104,7 @@ namespace Zalvozo.Data
 			xn.処分費単価 = 0;
 			bool bAdd = false;
 			// Disposal is counted only for industrial waste items, and only in the direct-works
-			// filtering pass or in the common temporary preparation-cost pass. pw.処分費 is reset for
+			// classification build-up pass or in the common temporary preparation-cost pass. pw.処分費 is reset for
 			// every item.
 			if (xn.単価区分 == e単価区分.産業廃棄物 && nd親.割戻 != 0)
 			{
@@ -3931,7 +3931,7 @@ namespace Zalvozo.Data
 		/// ワーク量を算出する
 		/// </summary>
 		/// <param name="node">ワーク量を計算するノード</param>
-		/// <returns>ワーク量</returns>
+		/// <returns>常にtrue(ワーク量は各ノードに設定する)</returns>
 		public static bool WorkVolume(EsconNode node, e分類計算 分類計算方法)
 		{
 			foreach (EsconNode childNode in node.Child)
@@ -4362,13 +4362,13 @@ namespace Zalvozo.Data
 		{
 			int type;
 			double returnValue = 0;
-			//実行予算の場合、雑費を歩掛基礎で計算
+			//通常の場合、雑費を歩掛基礎で計算
 			if (PriceMode == ePriceMode.通常)
 			{
 				foreach (EsconNode n in miscellaneousList)
 				{
 					// 雑費集計 is a bit set: 1 material, 2 labour, 4 oil, 8 loss, 16 running, 32
-					// market. Example: 3 means 5% of (material + labour).
+					// market. Example: 3 with 数量 5 means 5% of (material + labour).
 					type = ((PriceBase)n).雑費集計;
 
 					n.金額 = 0;

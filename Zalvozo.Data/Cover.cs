@@ -600,7 +600,7 @@ namespace Zalvozo.Data
             int i = 0;
             // Numbering starts at 1 because i is incremented before it is used. With three entries
             // the children are 項目1, 項目2 and 項目3. An empty 丸め writes an empty 丸め1, which reads back
-            // as an empty list.
+            // holding only the entries that Calc.AppendRownd adds.
             xn1 = node.AppendChild(ed.CreateElement("丸め1", ""));
             foreach (PriceRoundData prd in 丸め)
             {

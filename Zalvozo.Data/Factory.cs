@@ -141,7 +141,7 @@ namespace Zalvozo.Data
         /// <summary>
         /// XMLNodeを作成する
         /// </summary>
-        /// <param name="ed">参照EsconData</param>
+        /// <param name="ed">参照ZalvozoData</param>
         /// <returns>作成したXmlNode</returns>
         public override XmlNode CreateXMLNode( ZalvozoData ed )
         {

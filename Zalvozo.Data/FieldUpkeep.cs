@@ -14,7 +14,7 @@ namespace Zalvozo.Data
 		/// </summary>
 		public double 積上分;
 		/// <summary>
-		/// 積上分
+		/// 積上分(原本)
 		/// </summary>
 		public double org積上分;
 
@@ -119,7 +119,7 @@ namespace Zalvozo.Data
 		/// <summary>
 		/// 工種比率
 		/// </summary>
-		/// <remarks>純工事費から施工単価を取り出し、基本単価で割った値を返す。</remarks>
+		/// <remarks>現場管理費計の下の分類について、合意単価の計を原本単価の計で割った値を返す。</remarks>
 		public double 工種比率
 		{
 			get

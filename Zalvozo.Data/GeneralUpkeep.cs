@@ -107,7 +107,7 @@ namespace Zalvozo.Data
 						原本単価計 += en.PriceData[ (int)e価格.労務 ].単価;
 					}
 				}
-				// With no labour total the ratio is reported as 0 instead of dividing by zero.
+				// With no original-price total the ratio is reported as 0 instead of dividing by zero.
 				if ( 原本単価計 == 0 )
 				{
 					return 0;

@@ -28,8 +28,7 @@ namespace Zalvozo.Data
 
 
         /// <summary>
-        /// The base constructor reads the shared fields from the node. Child nodes are not read
-        /// here, although CreateXMLNode writes them.
+        /// The base constructor reads the shared fields and the child nodes from the node.
         /// </summary>
         public Others( XmlNode xmlNode, string version ) : base( xmlNode, version, EsconCalssType.Others )
         {

@@ -42,7 +42,7 @@ namespace Zalvozo.Data
        /// <summary>
        /// Xmlを生成する
        /// </summary>
-       /// <param name="dom">参照EsconData</param>
+       /// <param name="dom">参照ZalvozoData</param>
        /// <returns>生成したXmlNode</returns>
         public XmlNode CreateXMLNode( ZalvozoData dom )
         {

@@ -822,7 +822,7 @@ namespace Zalvozo.Data {
             // Indented with width 0 puts each element on its own line with no leading spaces.
             w.Indentation = 0;
             try {
-                this.Save(w); //Input the XML.
+                this.Save(w); //Write the XML.
             } finally {
                 w.Close();
             }
@@ -838,7 +838,7 @@ namespace Zalvozo.Data {
             w.Formatting = Formatting.Indented;
             w.Indentation = 0;
             try {
-                this.Save(w); //Input the XML.
+                this.Save(w); //Write the XML.
             } finally {
                 w.Close();
             }
@@ -1960,9 +1960,9 @@ namespace Zalvozo.Data {
         /// </summary>
         /// <param name="priceMode">計算する金額モード</param>
         public void doCalc(Calc.ePriceMode priceMode) {
-            // For the budget calculation, every heading's quantity and rebate are set to 1 while
-            // calculating and restored afterwards. This covers direct work, common temporary and
-            // factory work.
+            // For the budget calculation, the quantity and rebate of each heading chain from the root
+            // are set to 1 while calculating and restored afterwards. This covers direct work and
+            // common temporary; the factory part's root is not a heading, so it is left as it is.
             if (priceMode == Calc.ePriceMode.実行予算) {
                 //実行予算の諸経費は率計上_実行予算から取るので、無ければ作成
                 if (率計上_実行予算 == null) {
@@ -2085,7 +2085,7 @@ namespace Zalvozo.Data {
         /// <summary>
         /// 作成済みユーザー単価の次の番号を返す
         /// </summary>
-        /// <param name="PriceType">ZalvozoNodeTypeで指定された単価の種類</param>
+        /// <param name="PriceType">EsconCalssTypeで指定された単価の種類</param>
         /// <returns></returns>
         public int GetNextUserCode(EsconCalssType PriceType) {
             return GetNextUserCode(PriceType, null);
@@ -2094,7 +2094,7 @@ namespace Zalvozo.Data {
         /// <summary>
         /// 作成済みユーザー単価の次の番号を返す
         /// </summary>
-        /// <param name="PriceType">ZalvozoNodeTypeで指定された単価の種類</param>
+        /// <param name="PriceType">EsconCalssTypeで指定された単価の種類</param>
         /// <returns></returns>
         public int GetNextUserCode(EsconCalssType PriceType, List<EsconNode> othersList) {
             // Only base and execution prices have user codes. Other kinds get 0.

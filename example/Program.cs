@@ -63,7 +63,7 @@ namespace Example
 			var ed = new ZalvozoData(0, 鏡 => 鏡.工事名称[0] = "河川護岸工事");
 			var 工種 = new Assortment(ed, "護岸工");
 			ed.直接工事.Child[0].AppendChild(工種);
-			// Prices of list 1 (単価番号), labour class 1 (昼間); quantities rounded at the 3rd decimal.
+			// Prices of list 1 (単価番号), labour class 1 (昼間); quantities rounded to 3 decimals.
 			工種.AppendChild(DBData.GetPriceData(cn, "RM", "01", "01", "0001", 1, 1, 20, ed.鏡.設計区分, true, 3));
 			工種.AppendChild(DBData.GetPriceData(cn, "ZA", "01", "01", "0001", 1, 1, 35.5, ed.鏡.設計区分, true, 3));
 			工種.AppendChild(DBData.GetPriceData(cn, "KK", "01", "01", "0001", 1, 1, 4, ed.鏡.設計区分, true, 3));
