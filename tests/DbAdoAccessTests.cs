@@ -43,7 +43,7 @@ public class DbAdoAccessTests
 	[Fact]
 	public void ChangeMdbPathOpensAnotherFileAndEmptyGoesBackToTheDefault()
 	{
-		string other = Path.Combine(Path.GetTempPath(), "h1_other_" + Guid.NewGuid().ToString("N") + ".mdb");
+		string other = Path.Combine(Path.GetTempPath(), "DbAdoAccessTests_other_" + Guid.NewGuid().ToString("N") + ".mdb");
 		File.Copy(Path.Combine("db", EswL.GetDbName() + ".mdb"), other);
 		var db = new DbAdoAccess();
 		try

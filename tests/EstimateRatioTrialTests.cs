@@ -85,7 +85,7 @@ public class EstimateRatioTrialTests
 		ed.試し計算.直接工事費 = ed.直接工事費(0);
 		ed.試し計算.共通仮設項目 = new List<Trial.RateItem> { new Trial.RateItem { Name = "共通仮設費率分", Price = 267000 } };
 		ed.試し計算.制度適用価格.共通仮設 = 95;
-		string path = Path.Combine(Path.GetTempPath(), "h9_trial.esw");
+		string path = Path.Combine(Path.GetTempPath(), "EstimateRatioTrialTests.xml");
 		ed.SaveAs(path);
 		var opened = new ZalvozoData(path);
 		File.Delete(path);

@@ -1,4 +1,4 @@
-// Stand-in for the maker's utility library (Sogo.Tools): SMath, the rounding and number checks, written from the callers.
+// Stand-in for the maker's utility library (Sogo.Tools): SMath, the rounding and number checks.
 using System;
 using System.Globalization;
 

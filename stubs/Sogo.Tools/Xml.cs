@@ -1,4 +1,4 @@
-// Stand-in for the maker's utility library (Sogo.Tools): Xml, reading values of the estimate XML, written from the callers.
+// Stand-in for the maker's utility library (Sogo.Tools): Xml, reading values of the estimate XML.
 using System;
 using System.Globalization;
 using System.Xml;
