@@ -3104,8 +3104,8 @@ namespace Zalvozo.Data
 			xn.処分費単価 = 0;
 			bool bAdd = false;
 			// Disposal is counted only for industrial waste items, and only in the direct-works
-			// classification build-up pass or in the common temporary preparation-cost pass. pw.処分費 is reset for
-			// every item.
+			// classification build-up pass or in the common temporary preparation-cost pass.
+			// pw.処分費 is reset for every item.
 			if (xn.単価区分 == e単価区分.産業廃棄物 && nd親.割戻 != 0)
 			{
 				// 直接工事の分類積上計算に処分費対象単価区分

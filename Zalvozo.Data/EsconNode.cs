@@ -493,7 +493,7 @@ namespace Zalvozo.Data
 			foreach( EsconNode n in this.Child )
 			{
 				if( n.ClassType == EsconCalssType.PriceBase )
-					n.SetWorkType( newWorkType );
+					( (PriceBase)n ).SetWorkType( newWorkType );
 				else if( n.ClassType == EsconCalssType.Assortment || n.ClassType == EsconCalssType.PriceExecution )
 					n.SetWorkType( newWorkType );	// 再帰呼び出し
 			}
